@@ -1,0 +1,21 @@
+using System;
+using DeviceService;
+
+namespace Android_Data_Recovery.Managers
+{
+    /// <summary>
+    /// Event data carrying a DeviceState, which the constructor sets.
+    /// </summary>
+    public class DeviceModeEventArg : EventArgs
+    {
+        public DeviceState State
+        {
+            get;
+            set;
+        }
+        public DeviceModeEventArg(DeviceState state)
+        {
+            State = state;
+        }
+    }
+}

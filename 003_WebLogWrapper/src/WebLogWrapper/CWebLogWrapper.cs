@@ -1,0 +1,243 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using FileReportWrapper;
+using System.Collections;
+using System.Threading;
+using System.Threading.Tasks;
+namespace WebLogWrapper
+{
+    public partial class CWebLogWrapper : IDisposable
+    {
+        public bool m_InitFlag;
+
+        public unsafe IWebLog* m_pWebLog;
+
+        public FileReportWrapper.ReportWrapper m_ReportWrapper;
+
+        public Queue m_MessageQueue;
+
+        public Task m_MessageLoopTask;
+
+        public Mutex m_MessageQueueLock;
+
+        public EventWaitHandle m_MessageQueueEvent;
+
+        public bool m_Terminate;
+
+        public string m_UserGUID;
+
+        public string m_UseID;
+
+        /// <summary>
+        /// Double-checked creation. The outer null test skips the mutex once the instance exists,
+        /// and the inner test stops two threads that both saw null from each building an instance
+        /// and starting a second loop.
+        /// </summary>
+        public static CWebLogWrapper GetInstance()
+        {
+            bool flag = CWebLogWrapper.m_Singleton == null;
+            if (flag)
+            {
+                CWebLogWrapper.m_Mutex.WaitOne();
+                bool flag2 = CWebLogWrapper.m_Singleton == null;
+                if (flag2)
+                {
+                    CWebLogWrapper.m_Singleton = new CWebLogWrapper();
+                    // The loop starts only after the constructor returns, so the queue, lock and
+                    // event it uses already exist.
+                    CWebLogWrapper.m_Singleton.m_MessageLoopTask = System.Threading.Tasks.Task.Factory.StartNew(new Action(CWebLogWrapper.m_Singleton.MessageLoop));
+                }
+                CWebLogWrapper.m_Mutex.ReleaseMutex();
+            }
+            return CWebLogWrapper.m_Singleton;
+        }
+
+        /// <summary>
+        /// Returns -1 when no file exists at path, otherwise the Report result. fileID is set only
+        /// when that result is 0 and is left untouched otherwise.
+        /// </summary>
+        public unsafe int ReportFile(string name, string path, ref string fileID)
+        {
+            bool flag = this.m_ReportWrapper == null;
+            if (flag)
+            {
+                // Created on the first call and reused by later calls.
+                this.m_ReportWrapper = new FileReportWrapper.ReportWrapper();
+            }
+            bool flag2 = !File.Exists(path);
+            int num;
+            if (flag2)
+            {
+                num = -1;
+            }
+            else
+            {
+                FileReportWrapper.FileReportWrapper fileReportWrapper = new FileReportWrapper.FileReportWrapper();
+                fileReportWrapper.FileDesc = string.Empty;
+                fileReportWrapper.FileMD5 = string.Empty;
+                fileReportWrapper.FileName = name;
+                fileReportWrapper.FilePath = path;
+                fileReportWrapper.LangCode = string.Empty;
+                fileReportWrapper.ReportType = "102";
+                fileReportWrapper.Version = string.Empty;
+                num = this.m_ReportWrapper.Report(fileReportWrapper);
+                bool flag3 = num == 0;
+                if (flag3)
+                {
+                    // Copies the native ID into a managed string.
+                    fileID = new string(this.m_ReportWrapper.GetID());
+                }
+            }
+            return num;
+        }
+
+        public void GAReport(string op_id, string product_name, string product_version, string category, string action, string result_lable, string dimension)
+        {
+            // Once Shutdown has set m_Terminate, new events are dropped without notice.
+            bool flag = !this.m_Terminate;
+            if (flag)
+            {
+                GAInfo goalReport = new GAInfo();
+                goalReport.Category = category;
+                goalReport.Dimension = dimension;
+                goalReport.ID = op_id;
+                goalReport.Lable = result_lable;
+                goalReport.Name = product_name;
+                goalReport.Version = product_version;
+                goalReport.Action = action;
+                this.m_MessageQueueLock.WaitOne();
+                this.m_MessageQueue.Enqueue(goalReport);
+                this.m_MessageQueueLock.ReleaseMutex();
+                // Signalled after the lock is released, so the worker can dequeue as soon as it
+                // wakes.
+                this.m_MessageQueueEvent.Set();
+            }
+        }
+
+        public string GetUserGuid()
+        {
+            return this.m_UserGUID;
+        }
+
+        public string GetUserID()
+        {
+            return this.m_UseID;
+        }
+
+        public string GetPCInfo()
+        {
+            return CGetSystemInfo.getSysVersion();
+        }
+
+        public string GetLanguageInfo()
+        {
+            return CGetSystemInfo.getSysLanguage();
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.Shutdown();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private unsafe CWebLogWrapper()
+        {
+            this.m_InitFlag = false;
+            this.m_pWebLog = null;
+            this.m_ReportWrapper = null;
+            this.m_MessageQueue = null;
+            this.m_MessageLoopTask = null;
+            this.m_MessageQueueLock = null;
+            this.m_MessageQueueEvent = null;
+            this.m_Terminate = false;
+            this.m_UserGUID = string.Empty;
+            this.m_UseID = string.Empty;
+            this.m_pWebLog = Module1.CreateExportObj();
+            this.m_MessageQueue = new Queue();
+            this.m_MessageQueueLock = new Mutex();
+            // Manual reset, so the event stays signalled until the loop resets it after waking.
+            this.m_MessageQueueEvent = new EventWaitHandle(false, EventResetMode.ManualReset);
+        }
+
+        /// <summary>
+        /// Each wake handles at most one queued event. A report that fails is put back at the tail
+        /// and the event is set again, so it is retried after the others until Shutdown.
+        /// </summary>
+        private unsafe void MessageLoop()
+        {
+            bool flag = this.m_MessageQueue == null;
+            if (!flag)
+            {
+                this.m_MessageQueueEvent.WaitOne();
+                this.m_MessageQueueEvent.Reset();
+                bool flag2 = this.m_Terminate;
+                if (!flag2)
+                {
+                    while (true)
+                    {
+                        bool flag3 = this.m_MessageQueue.Count != 0;
+                        if (flag3)
+                        {
+                            this.m_MessageQueueLock.WaitOne();
+                            GAInfo goalReport = (GAInfo)this.m_MessageQueue.Dequeue();
+                            this.m_MessageQueueLock.ReleaseMutex();
+                            // Null entries are dropped, and any nonzero result counts as a
+                            // failure.
+                            bool flag4 = goalReport != null && this.GAReportInternal(ref goalReport) != 0;
+                            if (flag4)
+                            {
+                                this.m_MessageQueueLock.WaitOne();
+                                this.m_MessageQueue.Enqueue(goalReport);
+                                this.m_MessageQueueLock.ReleaseMutex();
+                                this.m_MessageQueueEvent.Set();
+                            }
+                        }
+                        this.m_MessageQueueEvent.WaitOne();
+                        this.m_MessageQueueEvent.Reset();
+                        bool terminate = this.m_Terminate;
+                        if (terminate)
+                        {
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        private unsafe void Shutdown()
+        {
+            // Set before signalling so that the woken loop sees it and exits.
+            this.m_Terminate = true;
+            this.m_MessageQueueEvent.Set();
+            // Waits at most 60 seconds, and whatever is still queued after that is discarded
+            // unsent.
+            this.m_MessageLoopTask.Wait(60000);
+            this.m_MessageQueueLock.WaitOne();
+            this.m_MessageQueue.Clear();
+            this.m_MessageQueueLock.ReleaseMutex();
+            this.m_MessageQueueEvent.Close();
+            this.m_MessageQueueLock.Close();
+            CWebLogWrapper.m_Mutex.Close();
+            IWebLog* pWebLog = this.m_pWebLog;
+            // The native logging object is destroyed only if the constructor obtained one.
+            bool flag = (void*)pWebLog != (void*)IntPtr.Zero;
+            if (flag)
+            {
+                Module1.DestroyExportObj(pWebLog);
+            }
+        }
+
+        private static CWebLogWrapper m_Singleton;
+
+        private static Mutex m_Mutex = new Mutex();
+    }
+}
