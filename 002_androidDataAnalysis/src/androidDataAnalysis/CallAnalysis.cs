@@ -29,5 +29,31 @@ namespace androidDataAnalysis
                 throw;
             }
         }
+
+        /// <summary>
+        /// One CallChunk per row, from the columns the queries above alias.
+        /// </summary>
+        protected override void ProcessSqlReader(SQLiteDataReader reader)
+        {
+            CallChunk chunk;
+
+            while (reader.Read() && !m_stopThread)
+            {
+                chunk = new CallChunk();
+                chunk.Name = ReadText(reader, "name");
+                chunk.Number = ReadText(reader, "number");
+                chunk.DateTime = ReadNumber(reader, "datatime");
+                chunk.Type = (int)ReadNumber(reader, "type");
+                chunk.Duration = ReadNumber(reader, "duration");
+                chunk.IsDeleted = false;
+
+                m_datas.Add(chunk);
+
+                if (null != m_adapter)
+                {
+                    m_adapter.DoReceive(m_type, chunk, (uint)m_datas.Count, m_total);
+                }
+            }
+        }
     }
 }

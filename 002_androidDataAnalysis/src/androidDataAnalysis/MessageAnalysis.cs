@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Windows;
 
@@ -99,6 +100,45 @@ namespace androidDataAnalysis
                     }
                     System.Threading.Thread.Sleep(300);
                 } while (m_contactAnalysis.isAnalysing());
+            }
+        }
+
+        /// <summary>
+        /// One MessageChunk per row. The sender is named from the contacts read in
+        /// AnalysisPrepare; their phone numbers went through CountryCode.EraseArea, so the address
+        /// is compared in that form. When several contacts match, the first is taken.
+        /// </summary>
+        protected override void ProcessSqlReader(SQLiteDataReader reader)
+        {
+            MessageChunk chunk;
+            List<string> names;
+            string number;
+
+            while (reader.Read() && !m_stopThread)
+            {
+                chunk = new MessageChunk();
+                chunk.ID = ReadNumber(reader, "_id");
+                chunk.ThreadID = ReadNumber(reader, "thread_id");
+                chunk.Address = ReadText(reader, "address");
+                chunk.DateTime = ReadNumber(reader, "datetime");
+                chunk.Flags = (int)ReadNumber(reader, "flags");
+                chunk.Text = ReadText(reader, "text");
+                chunk.IsDeleted = false;
+
+                number = chunk.Address;
+                CountryCode.EraseArea(ref number);
+                names = m_contactAnalysis.pairContactNames(number);
+                if (null != names && 0 != names.Count)
+                {
+                    chunk.ContactName = names[0];
+                }
+
+                m_datas.Add(chunk);
+
+                if (null != m_adapter)
+                {
+                    m_adapter.DoReceive(m_type, chunk, (uint)m_datas.Count, m_total);
+                }
             }
         }
     }

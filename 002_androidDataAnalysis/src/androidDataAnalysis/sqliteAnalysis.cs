@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 
@@ -87,6 +88,23 @@ namespace androidDataAnalysis
         }
 
         //---------------------------------------------------------------------
+        // Column readers for the row readers; a NULL gives "" or 0.
+        protected static string ReadText(SQLiteDataReader reader, string column)
+        {
+            return Convert.ToString(reader[column]);
+        }
+
+        protected static long ReadNumber(SQLiteDataReader reader, string column)
+        {
+            object value = reader[column];
+            if (value is DBNull)
+            {
+                return 0;
+            }
+            return Convert.ToInt64(value);
+        }
+
+        //---------------------------------------------------------------------
         protected override void OnExecute()
         {
             // Entries from an earlier run are discarded even when there are no files to read.
@@ -99,8 +117,8 @@ namespace androidDataAnalysis
 
             m_total = 0;
             
-            // m_stopThread is checked between phases, so a cancel takes effect only after the
-            // current phase finishes.
+            // m_stopThread is checked between phases, before each file and query, and per row by
+            // the call, message and WhatsApp readers, so a cancel takes effect there.
             if (m_stopThread)
             {
                 return;
@@ -141,7 +159,7 @@ namespace androidDataAnalysis
             SQLiteConnectionStringBuilder connstr;
             SQLiteDataReader reader;
 
-            for (index = 0; index < m_files.Length; ++index)
+            for (index = 0; index < m_files.Length && !m_stopThread; ++index)
             {
                 temp = m_files[index];
 
@@ -168,7 +186,7 @@ namespace androidDataAnalysis
                     break;
                 }
 
-                for (analyseIndex = 0; analyseIndex < m_dbAnalyse.Count; ++analyseIndex)
+                for (analyseIndex = 0; analyseIndex < m_dbAnalyse.Count && !m_stopThread; ++analyseIndex)
                 {
                     //Open a connection to the database
                     conn = new SQLiteConnection();
