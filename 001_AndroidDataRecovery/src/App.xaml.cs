@@ -8,12 +8,11 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Peldabex.UI.Commons;
 using Peldabex.UI.Controls;
 using Peldabex.UI.Navigation;
 using Peldabex.Util;
 using Peldabex.Util.Helper;
-using Android = Peldabex.Native.DeviceService.Android;
+using WebLogWrapper;
 
 namespace Android_Data_Recovery
 {
@@ -36,7 +35,7 @@ namespace Android_Data_Recovery
             {
                 //记录到文件
                 StreamWriter Writer = new StreamWriter("./Exception.log", true);
-                Writer.WriteLine(e.ToString());
+                Writer.WriteLine(e.Exception.ToString());
                 Writer.Close();
             }
             catch
@@ -47,6 +46,7 @@ namespace Android_Data_Recovery
         {
             //app退出时，上报此次操作。
             WebLogService.GetInstance().GAReport(GA.Category.CrashRate, GA.Action.Close, "");
+            WebLogManger.WriteWebLog(UserOperation.USER_OPERATION_EXIT);
             Thread.Sleep(500);
             string output;
             string error;
@@ -116,7 +116,9 @@ namespace Android_Data_Recovery
                             WebLogService.GetInstance().GAReport(GA.Category.CrashRate, GA.Action.Start, "");
                         }
                         );
+            WebLogManger.WriteWebLog(UserOperation.USER_OPERATION_STARTUP);
 
+            LogHelper.WriteLog("client start up.");
         }
 
         protected void SendPCInfo()

@@ -16,7 +16,6 @@ namespace Android_Data_Recovery
     using Android_Data_Recovery.Helper;
     using Peldabex.Util.Helper;
     using WebLogWrapper;
-    using Android_Data_Recovery.Resources;
     using Android_Data_Recovery.Managers;
     using Android_Data_Recovery.Dialogs;
 
@@ -31,8 +30,8 @@ namespace Android_Data_Recovery
             this.Title = "Samsung Data Recovery";
             this.Product_Name.Text = "Samsung Data Recovery";
             this.Product_Logo.Source = new BitmapImage(new Uri("\\Themes\\Icons\\Samsung_logo.png", UriKind.Relative));
-            // Only the languages item gets MainWindowModel as its DataContext; its Click handler
-            // does nothing.
+            // Only the languages item gets MainWindowModel as its DataContext; it lists the
+            // languages.
             this.menu_languages.DataContext = ViewModelLocator.GetInstance().MainWindowModel;
 
             // The first page is loaded into menu_frame in the constructor, before Loaded runs.
@@ -85,13 +84,13 @@ namespace Android_Data_Recovery
         }
 
         /// <summary>
-        /// This does the same as the store button: it logs ButtonOnUpdate and opens ProductURL from
-        /// the language strings, so the link can differ per language.
+        /// This does the same as the store button: it logs USER_OPERATION_CLICK_BUY and opens
+        /// ProductURL from the language's URL dictionary, so the link can differ per language.
         /// </summary>
         private void menu_upgrade_to_pro_Click(object sender, RoutedEventArgs e)
         {
-            WebLogManger.WriteWebLog(UserOperation.ButtonOnUpdate);
-            Process.Start(LanguageHelper.GetInstance().GetString("ProductURL"));
+            WebLogManger.WriteWebLog(UserOperation.USER_OPERATION_CLICK_BUY);
+            Process.Start(LanguageHelper.GetInstance().GetUrl("ProductURL"));
         }
 
         /// <summary>
@@ -108,29 +107,36 @@ namespace Android_Data_Recovery
             }
         }
 
+        /// <summary>
+        /// A language item's click bubbles up here; the languages item itself carries no language.
+        /// </summary>
         private void menu_languages_Click(object sender, RoutedEventArgs e)
         {
-            
+            var language = (e.OriginalSource as MenuItem)?.DataContext as LanguageInfo;
+            if (language != null)
+            {
+                ViewModelLocator.GetInstance().MainWindowModel.ChangeLanguageCommand.Execute(language);
+            }
         }
 
         /// <summary>
-        /// Help, Facebook and product URLs all come from language strings; Process.Start opens them
-        /// with the system's default handler.
+        /// Help, Facebook and product URLs all come from the language's URL dictionary;
+        /// Process.Start opens them with the system's default handler.
         /// </summary>
         private void menu_help_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start(LanguageHelper.GetInstance().GetString("HelpURL"));
+            Process.Start(LanguageHelper.GetInstance().GetUrl("HelpURL"));
         }
 
         private void menu_faceBook_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start(LanguageHelper.GetInstance().GetString("FaceBookURL"));
+            Process.Start(LanguageHelper.GetInstance().GetUrl("FaceBookURL"));
         }
 
         private void menu_store_Click(object sender, RoutedEventArgs e)
         {
-            WebLogManger.WriteWebLog(UserOperation.ButtonOnUpdate);
-            Process.Start(LanguageHelper.GetInstance().GetString("ProductURL"));
+            WebLogManger.WriteWebLog(UserOperation.USER_OPERATION_CLICK_BUY);
+            Process.Start(LanguageHelper.GetInstance().GetUrl("ProductURL"));
         }
 
         /// <summary>

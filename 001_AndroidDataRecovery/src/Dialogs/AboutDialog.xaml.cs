@@ -3,9 +3,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using Tenorshare.UI.Controls;
+using Peldabex.UI.Controls;
 using System.Diagnostics;
-using Android_Data_Recovery.Enums;
 using Android_Data_Recovery.Managers;
 
 namespace Android_Data_Recovery.Dialogs
@@ -26,6 +25,7 @@ namespace Android_Data_Recovery.Dialogs
             link_home.Text = LanguageHelper.GetInstance().GetUrl("HomeURL");
             // The version shown comes from the app config, not from the assembly.
             tb_versionText.Text = ConfigManager.GetInstance().AppConfig.Version;
+            tb_copyRight.Text = LanguageHelper.GetInstance().GetString("dialog_about_copyright");
         }
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)

@@ -7,14 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Tenorshare.UI.Controls;
+using Peldabex.UI.Controls;
 using WebLogWrapper;
-using Tenorshare.Util.NetUtils;
-using Tenorshare.Util.Helper;
-using Tenorshare.Util;
+using Peldabex.Util.NetUtils;
+using Peldabex.Util.Helper;
+using Peldabex.Util;
 using System.Threading.Tasks;
 using Android_Data_Recovery.ViewModel;
-using Android_Data_Recovery.Enums;
 
 namespace Android_Data_Recovery.Dialogs
 {
@@ -99,51 +98,11 @@ namespace Android_Data_Recovery.Dialogs
             var email = tbEmail.Text;
             var content = tbContent.Text;
 
-            var reportFileList = new List<FileReportWrapper.FileReportWrapper>();
-            reportFileList.Clear();
-            if (attachLogIsChecked == true) // 添加log内容
-            {
-                FileReportWrapper.FileReportWrapper reportFile = null;
-                var uniqueStr = CWebLogWrapper.GetInstance().GetUserGuid(); // 这样是为了将文件名改一下，防止重名，当前的Log日志中，可能本身已经有GUID为名的日志文件了
-                if (string.IsNullOrEmpty(uniqueStr))
-                {
-                    uniqueStr = Guid.NewGuid().ToString();
-                }
-                reportFile = new FileReportWrapper.FileReportWrapper();
-                // The file is resolved against the application base directory, not the working
-                // directory.
-                reportFile.FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Exception.log");
-                reportFile.FileDesc = string.Empty;
-                reportFile.FileMD5 = string.Empty;
-                reportFile.FileName = uniqueStr + "_Exception.log";
-                reportFile.LangCode = string.Empty;
-                reportFile.Version = string.Empty;
-                reportFile.ReportType = "102";
-                reportFileList.Add(reportFile);
-            }
-
-            if (attachDBIsChecked == true) // 添加数据库内容
-            {
-                FileReportWrapper.FileReportWrapper reportFile = null;
-                var uniqueStr = CWebLogWrapper.GetInstance().GetUserGuid(); // 这样是为了将文件名改一下，防止重名，当前的Log日志中，可能本身已经有GUID为名的日志文件了
-                if (string.IsNullOrEmpty(uniqueStr))
-                {
-                    uniqueStr = Guid.NewGuid().ToString();
-                }
-                reportFile = new FileReportWrapper.FileReportWrapper();
-                reportFile.FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AndroidDataRecovery.db");
-                reportFile.FileDesc = string.Empty;
-                reportFile.FileMD5 = string.Empty;
-                reportFile.FileName = uniqueStr + "_AndroidDataRecovery.db";
-                reportFile.LangCode = string.Empty;
-                reportFile.Version = string.Empty;
-                reportFile.ReportType = "102";
-                reportFileList.Add(reportFile);
-            }
-
-            int res = -1;
             Task.Factory.StartNew(() =>
             {
+                // FeedbackReport sends the message and the attachments from the application base
+                // directory, retrying while the network is up; 0 means everything was sent.
+                int res = FeedbackReport.Send(email, content, attachLogIsChecked == true, attachDBIsChecked == true, AppDomain.CurrentDomain.BaseDirectory);
                 // ContentTemplate belongs to the UI thread, so the result is applied through the
                 // dispatcher.
                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
@@ -154,46 +113,8 @@ namespace Android_Data_Recovery.Dialogs
                     }
                     else
                     {
-                        // 如果网络可用，则进行重试。重试3次
-                        if (NetworkStatus.IsAvailable)
-                        {
-                            Task.Factory.StartNew(() =>
-                            {
-                                bool isSuccess = false;
-                                // At most three attempts are made. The loop stops at the first
-                                // attempt that returns 0.
-                                for (var i = 0; i < 3; i++)
-                                {
-                                    var res1 = 0;
-                                    if (res1== 0)
-                                    {
-                                        isSuccess = true;
-                                        break;
-                                    }
-                                }
-
-                                // The outcome is applied back on the UI thread, because this block
-                                // runs on a pool thread.
-                                DispatcherHelper.CheckBeginInvokeOnUI(() =>
-                                {
-                                    if (isSuccess)
-                                    {
-                                        content_presenter.ContentTemplate = TryFindResource("SubmitSucceedTemplate") as DataTemplate;
-                                    }
-                                    else
-                                    {
-                                        content_presenter.ContentTemplate = TryFindResource("SubmitFailedTemplate") as DataTemplate;
-                                    }
-                                });
-
-                            });
-                        }
-                        else
-                        {
-                            content_presenter.ContentTemplate = TryFindResource("SubmitFailedTemplate") as DataTemplate;
-                        }
+                        content_presenter.ContentTemplate = TryFindResource("SubmitFailedTemplate") as DataTemplate;
                     }
-
                 });
             });
 
@@ -214,7 +135,11 @@ namespace Android_Data_Recovery.Dialogs
             {
                 popupContentEmpty.IsOpen = false;
             }
-            DragMove();
+            // DragMove works only while the left button is down; other buttons would throw.
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                DragMove();
+            }
         }
 
         private void tb_emailText_TextChanged(object sender, TextChangedEventArgs e)

@@ -2,12 +2,10 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data;
-using Tenorshare.UI.Controls;
-using Android_Data_Recovery.Extensions;
+using Peldabex.UI.Controls;
 using Android_Data_Recovery.Helper;
 using Android_Data_Recovery.ViewModel;
 using Android_Data_Recovery.Managers;
-using Android_Data_Recovery.Androids;
 
 namespace Android_Data_Recovery.Dialogs
 {

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,7 +12,7 @@ namespace Android_Data_Recovery.Dialogs
     /// <summary>
     /// Interaction logic for MessageDialog.xaml
     /// </summary>
-    public partial class MessageDialog : MetroWindow
+    public partial class MessageDialog : MetroWindow, INotifyPropertyChanged
     {
         /// <summary>
         /// Most recently created dialog, shared by every Show overload. OnceShow closes it before
@@ -36,6 +37,21 @@ namespace Android_Data_Recovery.Dialogs
             this.DataContext = this;
         }
 
+        /// <summary>
+        /// Show and OnceShow fill the text, type and labels after the constructor has set
+        /// DataContext, so each setter tells the bindings to read again.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
         #region Properties
         /// <summary>
         /// Stays None when the window is closed without going through any of the four commands.
@@ -57,6 +73,7 @@ namespace Android_Data_Recovery.Dialogs
             set
             {
                 messageBoxType = value;
+                RaisePropertyChanged("MessageBoxType");
             }
         }
 
@@ -69,6 +86,7 @@ namespace Android_Data_Recovery.Dialogs
             set
             {
                 text = value;
+                RaisePropertyChanged("Text");
             }
         }
 
@@ -81,6 +99,7 @@ namespace Android_Data_Recovery.Dialogs
             set
             {
                 okContent = value;
+                RaisePropertyChanged("OKContent");
             }
         }
 
@@ -93,6 +112,7 @@ namespace Android_Data_Recovery.Dialogs
             set
             {
                 cancelContent = value;
+                RaisePropertyChanged("CancelContent");
             }
         }
 
@@ -105,6 +125,7 @@ namespace Android_Data_Recovery.Dialogs
             set
             {
                 yesContent = value;
+                RaisePropertyChanged("YesContent");
             }
         }
 
@@ -117,6 +138,7 @@ namespace Android_Data_Recovery.Dialogs
             set
             {
                 noContent = value;
+                RaisePropertyChanged("NoContent");
             }
         }
         #endregion

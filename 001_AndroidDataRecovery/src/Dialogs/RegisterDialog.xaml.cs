@@ -48,7 +48,7 @@ namespace Android_Data_Recovery.Dialogs
                 RegisterHelper.GetInstance().RegistrationStateChangeEvent -= RegisterDialog_RegistrationStateChangeEvent;
                 switch (args.State)
                 {
-                    case RegistrationState.RegistrationState_Success:
+                    case RegistrationState.Success:
                         #region Report Register Success To Google
                         string strAppVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
                         string register = "1";

@@ -16,9 +16,9 @@ namespace Android_Data_Recovery.Dialogs
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            // The link target comes from the localized strings and opens with the shell's default
-            // handler.
-            System.Diagnostics.Process.Start(Helper.LanguageHelper.GetInstance().GetString("HomeURL"));
+            // The link target comes from the language's URL dictionary and opens with the shell's
+            // default handler.
+            System.Diagnostics.Process.Start(Helper.LanguageHelper.GetInstance().GetUrl("HomeURL"));
         }
 
         private void btn_ok_Click(object sender, RoutedEventArgs e)

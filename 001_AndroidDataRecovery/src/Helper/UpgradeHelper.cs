@@ -4,12 +4,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using Tenorshare.Util;
-using Tenorshare.Util.Helper;
+using Peldabex.Util;
+using Peldabex.Util.Helper;
 using Android_Data_Recovery.Managers;
 
 namespace Android_Data_Recovery.Helper
 {
+    /// <summary>
+    /// Raised with the newest build's details, or with null when there is nothing new.
+    /// </summary>
+    public delegate void NewVersionEventHandle(object sender, Version args);
+
     /// <summary>
     /// Process-wide singleton. It compares the last entry of the online version feed with the
     /// installed version and reports the result through NewVersionEvent.
@@ -64,13 +69,13 @@ namespace Android_Data_Recovery.Helper
                         // on the feed's order.
                         versionList = XmlParser.Deserialize<Versions>(responseStream);
                         var buildNumber = versionList.VersionList.Last().BuildNumber;
-                        // A positive CompareTo means the feed's newest build is above the
-                        // installed one.
-                        if (buildNumber.CompareTo(VersionManager.GetInstance().CurrentVersion.Version) > 0)//有最新可用版本
+                        // A positive result means the feed's newest build is above the installed
+                        // one.
+                        if (CompareBuild(buildNumber, VersionManager.GetInstance().CurrentVersion.Version) > 0)//有最新可用版本
                         {
                             // A build the user chose to skip is announced only when a later build
                             // appears above the stored skip value.
-                            if (buildNumber.CompareTo(VersionManager.GetInstance().CurrentVersion.SkipVersion) > 0)//本次版本不是用户选定的可跳过版本
+                            if (CompareBuild(buildNumber, VersionManager.GetInstance().CurrentVersion.SkipVersion) > 0)//本次版本不是用户选定的可跳过版本
                             {
                                 if (NewVersionEvent != null)
                                 {
@@ -83,7 +88,7 @@ namespace Android_Data_Recovery.Helper
                                     // not just the newest. For example, with 3 installed and a
                                     // feed of 2, 3, 4, 5, the features of 4 and then 5 are merged
                                     // in feed order.
-                                    var outList = versionList.VersionList.FindAll(p => p.BuildNumber.CompareTo(VersionManager.GetInstance().CurrentVersion.Version) > 0);
+                                    var outList = versionList.VersionList.FindAll(p => CompareBuild(p.BuildNumber, VersionManager.GetInstance().CurrentVersion.Version) > 0);
                                     outList.ForEach(item =>
                                     {
                                         newVersion.Features.AddRange(item.Features);
@@ -118,6 +123,20 @@ namespace Android_Data_Recovery.Helper
             {
                 NewVersionEvent.Invoke(instance, null);
             }
+        }
+
+        /// <summary>
+        /// Compares build numbers part by part as numbers, so "1.10" is above "1.9". A value that
+        /// is not a version number is compared as text.
+        /// </summary>
+        public static int CompareBuild(string left, string right)
+        {
+            System.Version leftVersion, rightVersion;
+            if (System.Version.TryParse(left, out leftVersion) && System.Version.TryParse(right, out rightVersion))
+            {
+                return leftVersion.CompareTo(rightVersion);
+            }
+            return string.CompareOrdinal(left, right);
         }
 
         /// <summary>

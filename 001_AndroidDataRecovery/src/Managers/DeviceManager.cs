@@ -1,15 +1,7 @@
 using System;
-using DeviceService.EventAruments;
-using DeviceService.MVVM.Model;
 using DeviceService;
 
-using Peldabex.UI.Windows;
-using PhoneClient.MVVM.Views.Windows;
-using PhoneClient.MVVM.ViewModels.Windows;
 
-using SqliteUtil;
-using PhoneClient.MVVM.Models;
-using DeviceService.Constants;
 
 namespace Android_Data_Recovery.Managers
 {
@@ -64,7 +56,7 @@ namespace Android_Data_Recovery.Managers
                 service = null;
             }
         }
-        private void Service_InstallApkProgressChangeEvent(object sender, InstallApkProgressChangeArgs args)
+        private void Service_InstallApkProgressChangeEvent(object sender, DeviceService.InstallApkProgressChangeArgs args)
         {
             if (args != null)
             {

@@ -4,6 +4,11 @@ using DeviceService;
 namespace Android_Data_Recovery.Managers
 {
     /// <summary>
+    /// The sender is the device's DeviceInfo.
+    /// </summary>
+    public delegate void ModeChangeEventHandler(object sender, DeviceModeEventArg arg);
+
+    /// <summary>
     /// Event data carrying a DeviceState, which the constructor sets.
     /// </summary>
     public class DeviceModeEventArg : EventArgs

@@ -5,6 +5,8 @@ using DeviceService;
 
 namespace Android_Data_Recovery.Managers
 {
+    public delegate void InstallApkProgressChangeEventHandle(object sender, InstallApkProgressChangeArgs args);
+
     /// <summary>
     /// Event data for APK install progress; ProgressValue holds the reported value.
     /// </summary>

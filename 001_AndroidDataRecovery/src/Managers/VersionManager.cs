@@ -101,9 +101,9 @@ namespace Android_Data_Recovery.Managers
         }
 
         /// <summary>
-        /// Reads only the first Version row; an empty table throws at Rows[0]. The unboxing casts
-        /// need the provider to return exactly string or Int32, and any other type throws
-        /// InvalidCastException. Every failure is caught below and leaves the later fields unset.
+        /// Reads only the first Version row; an empty table throws at Rows[0]. The text columns
+        /// must hold strings; the ID columns are converted from whatever integer type the provider
+        /// returns. Every failure is caught below and leaves the later fields unset.
         /// </summary>
         private VersionManager()
         {
@@ -135,10 +135,10 @@ namespace Android_Data_Recovery.Managers
                                 t=>t["mask"].ToString());
 
                         CurrentVersion.BuildTime = (string)dt.Rows[0]["buildTime"];
-                        CurrentVersion.ProductID = (int)dt.Rows[0]["productID"];
-                        CurrentVersion.SiteID = (int)dt.Rows[0]["siteID"];
-                        CurrentVersion.ActivityID = (int)dt.Rows[0]["activityID"];
-                        CurrentVersion.VersionID = (int)dt.Rows[0]["versionID"];
+                        CurrentVersion.ProductID = Convert.ToInt32(dt.Rows[0]["productID"]);
+                        CurrentVersion.SiteID = Convert.ToInt32(dt.Rows[0]["siteID"]);
+                        CurrentVersion.ActivityID = Convert.ToInt32(dt.Rows[0]["activityID"]);
+                        CurrentVersion.VersionID = Convert.ToInt32(dt.Rows[0]["versionID"]);
                         CurrentVersion.SkipVersion = (string)dt.Rows[0]["skipVersion"];
                        
                         // A duplicate name throws here as well, and Links stays null.

@@ -4,12 +4,9 @@ using System.Windows.Controls;
 using Peldabex.UI.Navigation;
 
 using Android_Data_Recovery.Managers;
-using Android = Peldabex.Native.DeviceService.Android;
 using Android_Data_Recovery.Helper;
 using Android_Data_Recovery.ViewModel;
 using Peldabex.UI.Controls;
-using Peldabex.UI.Commons;
-using Peldabex.Native.DeviceService;
 
 namespace Android_Data_Recovery.View
 {

@@ -9,9 +9,8 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using Peldabex.UI.Navigation.LinkCommands;
+using static Peldabex.UI.Navigation.LinkCommands;
 using Peldabex.Util.Helper;
-using Peldabex.Util.Logging;
 
 namespace Android_Data_Recovery.View
 {
@@ -45,7 +44,7 @@ namespace Android_Data_Recovery.View
         private DocumentView documentView = null;
         private DeviceInfoView deviceInfoView = null;
         /// <summary>
-        /// Tracks whether the views have been built, and is flipped on each Loaded.
+        /// Set by the first Loaded, which builds the views; later Loaded events keep them.
         /// </summary>
         bool isLoaded = false;
         public DataDisplayView()
@@ -177,11 +176,11 @@ namespace Android_Data_Recovery.View
     
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // The flag is flipped on every Loaded, so the child views and filter panels are built
-            // on the first load and kept on the next one; the select-all handler skips every view
-            // that is still null.
-            if (isLoaded = !isLoaded)
+            // The child views and filter panels are built on the first load only and kept
+            // afterwards; the select-all handler skips every view that is still null.
+            if (!isLoaded)
             {
+                isLoaded = true;
                 contactsFilterView = new DataFilterView();
                 contactsFilterView.SetViewType(ViewType.CONTACTS);
                 callFilterView = new DataFilterView();
@@ -445,7 +444,7 @@ namespace Android_Data_Recovery.View
                 // StopScan runs before InitScanStep, and both run before navigating away.
                 DataRecover.GetInstance().StopScan();
                 DataRecover.GetInstance().InitScanStep();
-                NavigateLink.Execute("View/NormalConnectView.xaml|NavigationViewFrame|LeftReplace");
+                NavigateLink.Execute("View/NormalConnectView.xaml|NavigationViewFrame|LeftReplace", null);
             }
         }
 

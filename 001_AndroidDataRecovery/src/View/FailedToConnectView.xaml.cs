@@ -1,4 +1,4 @@
-using Tenorshare.UI.Navigation;
+using Peldabex.UI.Navigation;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

@@ -1,15 +1,16 @@
 using Android_Data_Recovery.Dialogs;
 using Android_Data_Recovery.Helper;
 using Android_Data_Recovery.Managers;
-using Android_Data_Recovery.Model;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 using Peldabex.UI.Controls;
 using Peldabex.UI.Navigation;
 using Peldabex.Util.Helper;
 using System.Windows.Threading;
 using DataRecoverFunction;
+using WebLogWrapper;
 
 namespace Android_Data_Recovery.View
 {
@@ -80,6 +81,7 @@ namespace Android_Data_Recovery.View
                 }
                 WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.PCRecognizeDevice, "");
                 WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.SelectDataTypePage, "");
+                WebLogManger.WriteWebLog(UserOperation.USER_OPERATION_CONNECT_SUCCESS);
                 currentView = "View/NormalConnectView.xaml";
                 LinkCommands.NavigateLink.Execute(currentView + "|NavigationViewFrame|Up", NavigationViewFrame);
             }

@@ -4,7 +4,8 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using Peldabex.UI.Navigation.LinkCommands;
+using Peldabex.UI.Navigation;
+using static Peldabex.UI.Navigation.LinkCommands;
 using Peldabex.Util.Helper;
 
 namespace Android_Data_Recovery.View

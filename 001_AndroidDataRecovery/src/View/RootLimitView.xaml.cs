@@ -3,7 +3,8 @@ using Android_Data_Recovery.Managers;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Peldabex.UI.Navigation.LinkCommands;
+using Peldabex.UI.Navigation;
+using static Peldabex.UI.Navigation.LinkCommands;
 using System.Diagnostics;
 using Peldabex.Util.Helper;
 namespace Android_Data_Recovery.View

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using DeviceService;
-using Tenorshare.Util.Helper;
+using Peldabex.Util.Helper;
 
 namespace Android_Data_Recovery.ViewModel
 {

@@ -1,5 +1,5 @@
 using System;
-using Tenorshare.Util.Helper;
+using Peldabex.Util.Helper;
 using DeviceService;
 
 namespace Android_Data_Recovery.ViewModel

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using DeviceService;
 
-using Tenorshare.Util.Helper;
+using Peldabex.Util.Helper;
 
 namespace Android_Data_Recovery.ViewModel
 {
@@ -169,7 +169,7 @@ namespace Android_Data_Recovery.ViewModel
         /// <returns></returns>
         public int SelectedItemCount()
         {
-            if (MusicInfoList != null && MusicInfoList.Count != 0)
+            if (SourceMusicInfoList != null && SourceMusicInfoList.Count != 0)
             {
                 List<MusicSelectedItem> cancelList =SourceMusicInfoList.ToList().FindAll(item => !item.IsSelected);
                 if(cancelList != null)

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Media;
 using DeviceService;
-using Tenorshare.Util.Helper;
+using Peldabex.Util.Helper;
 
 namespace Android_Data_Recovery.ViewModel
 {

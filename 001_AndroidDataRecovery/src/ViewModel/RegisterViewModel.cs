@@ -2,10 +2,9 @@ using System;
 using Android_Data_Recovery.Helper;
 using Android_Data_Recovery.Managers;
 using Android_Data_Recovery.Properties;
-using Tenorshare.UI.Command;
-using Tenorshare.UI.Helper;
-using Tenorshare.Util;
-using Tenorshare.Util.Helper;
+using Peldabex.UI.Command;
+using Peldabex.Util;
+using Peldabex.Util.Helper;
 using System.ComponentModel;
 using System.Windows;
 using WebLogWrapper;
@@ -45,7 +44,6 @@ namespace Android_Data_Recovery.ViewModel
             get { return registerEmail; }
             set
             {
-				registerEmail=string.Empty;
                 if(registerEmail.Equals(value))
                     return;
 
@@ -60,7 +58,6 @@ namespace Android_Data_Recovery.ViewModel
             get { return registerCode; }
             set
             {
-				registerCode=string.Empty;
                 if(registerCode.Equals(value))
                     return;
 
@@ -262,11 +259,11 @@ namespace Android_Data_Recovery.ViewModel
         {
             get
             {
-                if (propertyName == "RegisterEmail" && !Tenorshare.Util.Verify.IsEmail(RegisterEmail))
+                if (propertyName == "RegisterEmail" && !Peldabex.Util.Verify.IsEmail(RegisterEmail))
                 {
                     return "Please enter valid e-mail!";
                 }
-                else if (propertyName == "RegisterCode" && !Tenorshare.Util.Verify.IsRegistrationCode(RegisterCode))
+                else if (propertyName == "RegisterCode" && !Peldabex.Util.Verify.IsRegistrationCode(RegisterCode))
                 {
                     return "Please enter valid code!";
                 }

@@ -1,5 +1,4 @@
 using Android_Data_Recovery.Managers;
-using Android_Data_Recovery.Util;
 using androidDataAnalysis;
 using DataRecoverFunction;
 using DeviceService;
@@ -14,8 +13,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Peldabex.UI.Command;
 using Peldabex.Util.Helper;
-using Android_Data_Recovery.Model;
-using Android_Data_Recovery.Window;
 using System.Windows.Controls;
 using Android_Data_Recovery.Helper;
 using System.Timers;
@@ -154,7 +151,7 @@ namespace Android_Data_Recovery.ViewModel
 
         public ScanTypeSelectViewModel()
         {
-            if (DeviceManager.GetInstance().CurrentDevice.State == DeviceState.NORMAL)
+            if (DeviceManager.GetInstance().CurrentDevice.State == DeviceState.Connected)
             {
                 string adb = Environment.CurrentDirectory + "\\adb\\adb.exe";
                 ProcessStartInfo pi = null;
@@ -190,12 +187,12 @@ namespace Android_Data_Recovery.ViewModel
             }
 
             // Keeps DeviceName in step with later device changes. The sender is cast to
-            // DeviceInfo, and the name updates only for NORMAL state.
+            // DeviceInfo, and the name updates only for Connected state.
             DeviceManager.GetInstance().DeviceModePropertyChanged += (object p, DeviceModeEventArg q) =>
             {
                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                 {
-                    if (p != null && q.State == DeviceState.NORMAL)
+                    if (p != null && q.State == DeviceState.Connected)
                     {
                         DeviceName = (p as Android_Data_Recovery.Managers.DeviceInfo).Info.ProductModel;
                     }
@@ -203,10 +200,10 @@ namespace Android_Data_Recovery.ViewModel
                 });
             };
 
-            if (DeviceManager.GetInstance().CurrentDevice.State == DeviceState.NORMAL)
+            if (DeviceManager.GetInstance().CurrentDevice.State == DeviceState.Connected)
             {
                 // Removing before adding keeps at most one subscription of this instance per
-                // event. Handlers are attached only when the device is in NORMAL state at
+                // event. Handlers are attached only when the device is in Connected state at
                 // construction; otherwise this instance receives no scan events.
                 DataRecover.GetInstance().ScanProgressChangeEvent -= new ScanProgressChangeEventHandle(Recover_ScanProgressChangeEvent);
                 DataRecover.GetInstance().ScanProgressChangeEvent += new ScanProgressChangeEventHandle(Recover_ScanProgressChangeEvent);
@@ -435,7 +432,7 @@ namespace Android_Data_Recovery.ViewModel
             set
             {
                 isCheckAll = value;
-                RaisePropertyChanged("isCheckAll");
+                RaisePropertyChanged("IsCheckAll");
             }
         }
 
@@ -595,7 +592,7 @@ namespace Android_Data_Recovery.ViewModel
             set
             {
                 galleryCount = value;
-                RaisePropertyChanged("galleryCount");
+                RaisePropertyChanged("GalleryCount");
             }
         }
 
@@ -1508,7 +1505,7 @@ namespace Android_Data_Recovery.ViewModel
                         {
                             ItemCheckedStateArg arg = new ItemCheckedStateArg();
                             arg.IsChecked = (bool)WaAthItemCheck;
-                            arg.Type = DeviceService.ScanType.Whatsapp;
+                            arg.Type = DeviceService.ScanType.Whatsapp_Attachment;
 
                             whatatcCheckedChangedEvent(this, arg);
                         }

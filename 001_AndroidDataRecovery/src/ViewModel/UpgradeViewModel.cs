@@ -4,9 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Tenorshare.UI.Command;
-using Tenorshare.Util;
-using Tenorshare.Util.NetUtils;
+using Peldabex.UI.Command;
+using Peldabex.Util;
+using Peldabex.Util.NetUtils;
 using log4net;
 
 namespace Android_Data_Recovery.ViewModel
@@ -194,7 +194,7 @@ namespace Android_Data_Recovery.ViewModel
             else
             {
                 Mode = UpgradeMode.New;
-                BuildTime = Tenorshare.Util.Common.GetParticularLanguageDateTimeString(new System.Globalization.CultureInfo(1033),args.BuildTime);
+                BuildTime = Peldabex.Util.Common.GetParticularLanguageDateTimeString(new System.Globalization.CultureInfo(1033),args.BuildTime);
                 NewVersion = args.BuildNumber;
                 NewVersionInfo = args.Features.ToArray();
             }
@@ -220,7 +220,7 @@ namespace Android_Data_Recovery.ViewModel
                 });
             }
         }
-        Tenorshare.Util.UpgradeHelper helper = new Tenorshare.Util.UpgradeHelper(LanguageHelper.GetInstance().GetUrl("DownloadURL"));
+        Peldabex.Util.UpgradeHelper helper = new Peldabex.Util.UpgradeHelper(LanguageHelper.GetInstance().GetUrl("DownloadURL"));
         private bool isHaveInstall = false;
         public RelayCommand UpdateCommand
         {
@@ -236,7 +236,7 @@ namespace Android_Data_Recovery.ViewModel
                         {
                             isHaveInstall = true;
                             var process = Process.Start(localFile.FullName);
-                            Tenorshare.Util.Helper.DispatcherHelper.CheckBeginInvokeOnUI(() => System.Windows.Application.Current.Shutdown());
+                            Peldabex.Util.Helper.DispatcherHelper.CheckBeginInvokeOnUI(() => System.Windows.Application.Current.Shutdown());
                         }
                     });
                     helper.DownloadProgressHandle = new Action<long, long, long>((long download, long total, long speed) =>

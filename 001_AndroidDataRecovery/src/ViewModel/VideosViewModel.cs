@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Tenorshare.UI.Command;
-using Tenorshare.Util.Helper;
+using Peldabex.UI.Command;
+using Peldabex.Util.Helper;
 
 namespace Android_Data_Recovery.ViewModel
 {
@@ -212,7 +212,7 @@ namespace Android_Data_Recovery.ViewModel
             }
         }
 
-        public void ReceiverData(Android_Data_Recovery.DeviceService.VideoInfoWrapper info)
+        public void ReceiverData(DeviceService.VideoInfoWrapper info)
         {
             VideosSelectedItem item = new VideosSelectedItem();
             item.Info = info;

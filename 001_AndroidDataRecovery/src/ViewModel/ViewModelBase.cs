@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using Android_Data_Recovery.Managers;
-using Tenorshare.UI.Command;
+using Peldabex.UI.Command;
 using log4net;
 
 namespace Android_Data_Recovery.ViewModel

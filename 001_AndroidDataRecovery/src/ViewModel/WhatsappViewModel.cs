@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using DeviceService;
 using Peldabex.UI.Command;
-using Peldabex.UI.Tooltip;
 using Peldabex.Util.Helper;
 
 namespace Android_Data_Recovery.ViewModel
@@ -251,6 +250,7 @@ namespace Android_Data_Recovery.ViewModel
             WhatsappSelectedItem item = new WhatsappSelectedItem();
             item.itemSelectChangedEvent += new ItemSelectChangedEventHandel(Item_itemSelectChangedEvent);
             item.Info = info;
+            item.Name = info.Name;
             item.IsSelected = false;
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {

@@ -20,6 +20,16 @@ namespace FileReportWrapper
         }
 
         /// <summary>
+        /// Returns 0 when the file was reported; the ID it was given can then be read through
+        /// GetID until the next Report or Dispose. The ID of an earlier report is released first.
+        /// </summary>
+        public unsafe int Report(FileReportWrapper fileReportWrapper)
+        {
+            this.ReleaseID();
+            return Module1.ReportFile(fileReportWrapper.FileName, fileReportWrapper.FilePath, fileReportWrapper.FileDesc, fileReportWrapper.FileMD5, fileReportWrapper.LangCode, fileReportWrapper.ReportType, fileReportWrapper.Version, out this.m_pID);
+        }
+
+        /// <summary>
         /// The returned pointer stays owned by this object, so copy the string before calling
         /// Dispose.
         /// </summary>

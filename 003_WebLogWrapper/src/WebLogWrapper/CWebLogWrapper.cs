@@ -169,8 +169,8 @@ namespace WebLogWrapper
         }
 
         /// <summary>
-        /// Each wake handles at most one queued event. A report that fails is put back at the tail
-        /// and the event is set again, so it is retried after the others until Shutdown.
+        /// Each wake sends every event queued by then. A report that fails is put back at the tail
+        /// and the event is set again, so it is retried on the next wake until Shutdown.
         /// </summary>
         private unsafe void MessageLoop()
         {
@@ -184,8 +184,12 @@ namespace WebLogWrapper
                 {
                     while (true)
                     {
-                        bool flag3 = this.m_MessageQueue.Count != 0;
-                        if (flag3)
+                        this.m_MessageQueueLock.WaitOne();
+                        int count = this.m_MessageQueue.Count;
+                        this.m_MessageQueueLock.ReleaseMutex();
+                        // Only the events queued by now: one put back after a failure waits for
+                        // the next wake.
+                        for (; count != 0; count--)
                         {
                             this.m_MessageQueueLock.WaitOne();
                             GAInfo goalReport = (GAInfo)this.m_MessageQueue.Dequeue();

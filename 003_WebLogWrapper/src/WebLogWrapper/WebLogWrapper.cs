@@ -96,7 +96,7 @@ namespace WebLogWrapper
 
 
     /// <summary>
-    /// Each value is cast to an int and stored in WebLogInfo.Activity_ID, so a number once in use
+    /// Each value is cast to an int and stored in WebLogInfo.OP_ID, so a number once in use
     /// must keep its meaning; renumbering a member breaks any log reader that matches on the old
     /// code.
     /// </summary>
@@ -109,6 +109,8 @@ namespace WebLogWrapper
         USER_OPERATION_REGIST                  =10000,           //user regiester success      
 
         USER_OPERATION_BUY                     =10012,           //buy product success
+
+        USER_OPERATION_CLICK_BUY               =10013,           //user click buy button
 
         USER_OPERATION_STARTUP                 =10201,           //user start program success
 

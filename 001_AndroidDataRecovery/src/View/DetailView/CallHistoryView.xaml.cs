@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Android_Data_Recovery.ViewModel;
 using Peldabex.UI.Controls;
-using Peldabex.UI.Common;
 
 namespace Android_Data_Recovery.View.DetailView
 {

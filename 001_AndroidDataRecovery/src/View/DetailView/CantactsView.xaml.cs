@@ -132,12 +132,30 @@ namespace Android_Data_Recovery.View.DetailView
             }
         }
 
+        /// <summary>
+        /// Ticking the header marks the contact category checked and selects every row in both the
+        /// view model and the grid.
+        /// </summary>
         private void CB_SelectedAll_Check(object sender, RoutedEventArgs e)
         {
+            CheckBox cb = sender as CheckBox;
+            if (cb != null)
+            {
+                ViewModelLocator.GetInstance().ScanTypeSelect.ContactItemCheck = true;
+                ViewModelLocator.GetInstance().Contacts.SelectAll();
+                this.DG_Cantacts.SelectAll();
+            }
         }
 
         private void CB_SelectedAll_UnChecked(object sender, RoutedEventArgs e)
         {
+            CheckBox cb = sender as CheckBox;
+            if (cb != null)
+            {
+                ViewModelLocator.GetInstance().ScanTypeSelect.ContactItemCheck = false;
+                ViewModelLocator.GetInstance().Contacts.UnSelectAll();
+                this.DG_Cantacts.UnselectAll();
+            }
         }
 
     }

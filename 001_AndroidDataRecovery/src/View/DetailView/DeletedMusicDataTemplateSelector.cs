@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using DeviceService;
 using Android_Data_Recovery.ViewModel;
-using Tenorshare.UI.Controls;
+using Peldabex.UI.Controls;
 using Android_Data_Recovery.View.DetailView;
 
 namespace Android_Data_Recovery.View.DetailView

@@ -71,12 +71,30 @@ namespace Android_Data_Recovery.View.DetailView
         {
         }
 
+        /// <summary>
+        /// Ticking the header marks the message category checked and selects every row in both
+        /// the view model and the grid.
+        /// </summary>
         private void CB_SelectedAll_Check(object sender, RoutedEventArgs e)
         {
+            CheckBox checkBox = sender as CheckBox;
+            if (checkBox != null)
+            {
+                ViewModelLocator.GetInstance().ScanTypeSelect.MsgItemCheck = true;
+                ViewModelLocator.GetInstance().Messages.SelectAll();
+                DG_Messages.SelectAll();
+            }
         }
 
         private void CB_SelectedAll_UnChecked(object sender, RoutedEventArgs e)
         {
+            CheckBox checkBox = sender as CheckBox;
+            if (checkBox != null)
+            {
+                ViewModelLocator.GetInstance().ScanTypeSelect.MsgItemCheck = false;
+                ViewModelLocator.GetInstance().Messages.UnSelectAll();
+                DG_Messages.UnselectAll();
+            }
         }
 
         private void Item_Check_Click(object sender, RoutedEventArgs e)

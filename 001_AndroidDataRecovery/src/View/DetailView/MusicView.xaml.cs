@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Android_Data_Recovery.ViewModel;
-using Tenorshare.UI.Controls;
+using Peldabex.UI.Controls;
 
 namespace Android_Data_Recovery.View.DetailView
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
@@ -8,11 +9,9 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using DeviceService;
 using Android_Data_Recovery.Controls;
-using Android_Data_Recovery.Data;
 using Android_Data_Recovery.ViewModel;
-using Tenorshare.UI.Controls;
-using Tenorshare.UI.Navigation.LinkCommands;
-using Tenorshare.Util.Cache;
+using Peldabex.UI.Controls;
+using static Peldabex.UI.Navigation.LinkCommands;
 
 
 namespace Android_Data_Recovery.View.DetailView
@@ -164,8 +163,8 @@ namespace Android_Data_Recovery.View.DetailView
 
         /// <summary>
         /// Ends a drag or handles a click with a point hit test at the release position. A plain
-        /// click selects the item under the pointer. With Ctrl held, the item is left to the toggle
-        /// in SelectionChanged.
+        /// click selects the item under the pointer. With Ctrl held, the item is left to the list's
+        /// own Ctrl toggle, which SelectionChanged copies into the flags.
         /// </summary>
         private void PART_ScrollContentPresenter_MouseUp(object sender, MouseButtonEventArgs e)
         {
@@ -252,42 +251,27 @@ namespace Android_Data_Recovery.View.DetailView
         }
 
         /// <summary>
-        /// With Ctrl held, the flag of SelectedItem (the first selected item) is toggled. Without
-        /// Ctrl, it is set.
+        /// Brings every item's flag in step with the list's selection. The list's SelectedItems
+        /// also holds items the virtualizing panel has no container for (scrolled out of view), so
+        /// clicks with Ctrl or Shift, drags and select-all all leave the flags equal to what the
+        /// list shows as selected, and Recover exports exactly those items.
         /// </summary>
         private void PART_PhotoList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if ((sender as ListBox).SelectedItem != null)
+            ListBox listBox = sender as ListBox;
+            HashSet<object> selectedItems = new HashSet<object>();
+            foreach (object selected in listBox.SelectedItems)
             {
-                if ((Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
-                {
-                    ((sender as ListBox).SelectedItem as PhotosSelectedItem).IsSelected = !((sender as ListBox).SelectedItem as PhotosSelectedItem).IsSelected;
-                }
-                else
-                {
-                    ((sender as ListBox).SelectedItem as PhotosSelectedItem).IsSelected = true;
-                }
+                selectedItems.Add(selected);
             }
-            // Resync pass. An item counts as unselected when its container is unselected or has
-            // not been generated, so selected photos outside the realized range get IsSelected
-            // false here.
-            if (this.PART_PhotoList != null)
+            foreach (object item in listBox.Items)
             {
-                int index = 0;
-                foreach (var item in (sender as ListBox).Items)
+                PhotosSelectedItem selectedItem = item as PhotosSelectedItem;
+                bool isSelected = selectedItems.Contains(item);
+                // Assigned only on a change, so unchanged items raise no selection events.
+                if (selectedItem != null && selectedItem.IsSelected != isSelected)
                 {
-                    if (this.PART_PhotoList.ItemContainerGenerator.ContainerFromIndex(index) is ListBoxItem && !(this.PART_PhotoList.ItemContainerGenerator.ContainerFromIndex(index) as ListBoxItem).IsSelected)
-                    {
-                        (item as PhotosSelectedItem).IsSelected = false;
-                    }
-                    else
-                    {
-                        if (this.PART_PhotoList.ItemContainerGenerator.ContainerFromIndex(index) as ListBoxItem == null)
-                        {
-                            (item as PhotosSelectedItem).IsSelected = false;
-                        }
-                    }
-                    index++;
+                    selectedItem.IsSelected = isSelected;
                 }
             }
         }

@@ -1,5 +1,4 @@
 using Android_Data_Recovery.Dialogs;
-using Android_Data_Recovery.Entity;
 using Android_Data_Recovery.Helper;
 using Android_Data_Recovery.Managers;
 using Android_Data_Recovery.ViewModel;

@@ -1,23 +1,17 @@
 using Android_Data_Recovery.Controls;
-using Android_Data_Recovery.Resources.UserControl;
 using Android_Data_Recovery.ViewModel;
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Automation.Peers;
-using Tenorshare.UI.Controls;
-using Tenorshare.UI.ExLogger;
+using Peldabex.UI.Controls;
 
-using Tenorshare.UI.Navigation.LinkCommands;
-using Android_Data_Recovery.Util;
-using Android_Data_Recovery.Resources.Language.LanguageResource;
-using Tenorshare.UI.ExMessageBox;
-using Android_Data_Recovery.Resources.Windows;
+using static Peldabex.UI.Navigation.LinkCommands;
 using androidDataAnalysis;
-using Android_Data_Recovery.Classes;
 
 namespace Android_Data_Recovery.View.DetailView
 {
@@ -187,7 +181,8 @@ namespace Android_Data_Recovery.View.DetailView
                 {
                     if (x is ListBoxItem)
                     {
-                        // With Ctrl held, the item is left to the toggle in SelectionChanged.
+                        // With Ctrl held, the item is left to the list's own Ctrl toggle,
+                        // which SelectionChanged copies into the flags.
                         if ((Keyboard.Modifiers & ModifierKeys.Control) != ModifierKeys.Control)
                         {
                             ((x as ListBoxItem).DataContext as VideosSelectedItem).IsSelected = true;
@@ -268,39 +263,28 @@ namespace Android_Data_Recovery.View.DetailView
 
         }
 
+        /// <summary>
+        /// Brings every item's flag in step with the list's selection. The list's SelectedItems
+        /// also holds items the virtualizing panel has no container for (scrolled out of view), so
+        /// clicks with Ctrl or Shift, drags and select-all all leave the flags equal to what the
+        /// list shows as selected, and Recover exports exactly those items.
+        /// </summary>
         private void PART_VideosList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if ((sender as ListBox).SelectedItem != null)
+            ListBox listBox = sender as ListBox;
+            HashSet<object> selectedItems = new HashSet<object>();
+            foreach (object selected in listBox.SelectedItems)
             {
-                // Ctrl toggles the flag of the primary selected item; without Ctrl it is set to
-                // true.
-                if ((Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
-                {
-                    ((sender as ListBox).SelectedItem as VideosSelectedItem).IsSelected = !((sender as ListBox).SelectedItem as VideosSelectedItem).IsSelected;
-                }
-                else
-                {
-                    ((sender as ListBox).SelectedItem as VideosSelectedItem).IsSelected = true;
-                }
+                selectedItems.Add(selected);
             }
-
-            // Walks items and containers in step by index. An item whose container is unselected
-            // gets its flag cleared, and so does an item with no generated container.
-            if (PART_VideosList != null)
+            foreach (object item in listBox.Items)
             {
-                int index = 0;
-                foreach (var item in (sender as ListBox).Items)
+                VideosSelectedItem selectedItem = item as VideosSelectedItem;
+                bool isSelected = selectedItems.Contains(item);
+                // Assigned only on a change, so unchanged items raise no selection events.
+                if (selectedItem != null && selectedItem.IsSelected != isSelected)
                 {
-                    if (((PART_VideosList.ItemContainerGenerator.ContainerFromIndex(index)) is ListBoxItem) && !((PART_VideosList.ItemContainerGenerator.ContainerFromIndex(index) as ListBoxItem).IsSelected))
-                    {
-                        (item as VideosSelectedItem).IsSelected = false;
-                    }
-                    else if (((PART_VideosList.ItemContainerGenerator.ContainerFromIndex(index) as ListBoxItem)) == null)
-                    {
-                        (item as VideosSelectedItem).IsSelected = false;
-                    }
-
-                    index++;
+                    selectedItem.IsSelected = isSelected;
                 }
             }
         }

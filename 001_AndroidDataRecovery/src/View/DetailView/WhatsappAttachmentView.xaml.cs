@@ -1,22 +1,17 @@
 using Android_Data_Recovery.Controls;
-using Android_Data_Recovery.Resources.Language.LanguageResource;
-using Android_Data_Recovery.Resources.UserControl;
-using Android_Data_Recovery.Resources.Windows;
-using Android_Data_Recovery.Util;
 using Android_Data_Recovery.ViewModel;
 using androidDataAnalysis;
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Automation.Peers;
-using Tenorshare.UI.Controls;
-using Tenorshare.UI.ExLogger;
+using Peldabex.UI.Controls;
 
-using Tenorshare.UI.Navigation.LinkCommands;
+using static Peldabex.UI.Navigation.LinkCommands;
 
-using Tenorshare.UI.ExMessageBox;
 
 namespace Android_Data_Recovery.View.DetailView
 {
@@ -250,12 +245,29 @@ namespace Android_Data_Recovery.View.DetailView
 
         }
 
+        /// <summary>
+        /// Brings every item's flag in step with the list's selection. The list's SelectedItems
+        /// also holds items the virtualizing panel has no container for (scrolled out of view), so
+        /// clicks with Ctrl or Shift, drags and select-all all leave the flags equal to what the
+        /// list shows as selected, and Recover exports exactly those items.
+        /// </summary>
         private void PART_WhatsappAttachmentList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Only ever sets the flag. Flags are cleared through UnselectAll alone.
-            if ((sender as ListBox).SelectedItem != null)
+            ListBox listBox = sender as ListBox;
+            HashSet<object> selectedItems = new HashSet<object>();
+            foreach (object selected in listBox.SelectedItems)
             {
-                ((sender as ListBox).SelectedItem as PhotosSelectedItem).IsSelected = true;
+                selectedItems.Add(selected);
+            }
+            foreach (object item in listBox.Items)
+            {
+                PhotosSelectedItem selectedItem = item as PhotosSelectedItem;
+                bool isSelected = selectedItems.Contains(item);
+                // Assigned only on a change, so unchanged items raise no selection events.
+                if (selectedItem != null && selectedItem.IsSelected != isSelected)
+                {
+                    selectedItem.IsSelected = isSelected;
+                }
             }
         }
 

@@ -63,13 +63,30 @@ namespace Android_Data_Recovery.View.DetailView
             
         }
 
+        /// <summary>
+        /// Ticking the header marks the WhatsApp category checked and selects every row in both
+        /// the view model and the grid.
+        /// </summary>
         private void CB_SelectedAll_Check(object sender, RoutedEventArgs e)
         {
- 
+            CheckBox selectCB = sender as CheckBox;
+            if (selectCB != null)
+            {
+                ViewModelLocator.GetInstance().ScanTypeSelect.WaItemCheck = true;
+                ViewModelLocator.GetInstance().Whatsapp.SelectAll();
+                DG_Whatsapp.SelectAll();
+            }
         }
 
         private void CB_SelectedAll_UnChecked(object sender, RoutedEventArgs e)
         {
+            CheckBox selectCB = sender as CheckBox;
+            if (selectCB != null)
+            {
+                ViewModelLocator.GetInstance().ScanTypeSelect.WaItemCheck = false;
+                ViewModelLocator.GetInstance().Whatsapp.UnSelectAll();
+                DG_Whatsapp.UnselectAll();
+            }
         }
 
         /// <summary>

@@ -1,0 +1,9 @@
+namespace Android_Data_Recovery.Managers
+{
+    /// <summary>
+    /// Implemented by WebLogService; nothing calls through it.
+    /// </summary>
+    public interface IWebLogService
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using DeviceService;
+
+namespace Android_Data_Recovery.ViewModel
+{
+    /// <summary>
+    /// Selectable wrapper around one recovered SMS conversation. Same selection rules as
+    /// CallHistorySelectedItem.
+    /// </summary>
+    public class MessagesSelectedItem : ViewModelBase
+    {
+        private bool isSelected;
+        private MessagesInfoWrapper info;
+
+        public event ItemSelectChangedEventHandel itemSelectChangedEvent;
+
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                if (isSelected != value)
+                {
+                    isSelected = value;
+                    this.RaisePropertyChanged("IsSelected");
+                }
+
+                // Raised on every set, even when the value does not change.
+                if (itemSelectChangedEvent != null)
+                {
+                    itemSelectChangedEvent(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public MessagesInfoWrapper Info
+        {
+            get { return info; }
+            set { info = value; }
+        }
+    }
+}

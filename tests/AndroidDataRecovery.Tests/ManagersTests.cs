@@ -1,0 +1,98 @@
+using System.Data.SQLite;
+using Android_Data_Recovery.Managers;
+using Xunit;
+
+// The program's managers are process-wide singletons over files next to the executable, so the
+// tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AndroidDataRecovery.Tests
+{
+    public class ManagersTests
+    {
+        [Fact]
+        public void WritePCConfig_KeepsTheOtherValuesAndSetsPCInfo()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(path, "<Config><VersionName>ADR</VersionName><Version>2.1.0.3</Version><ProductID>7</ProductID>"
+                + "<SiteID>8</SiteID><ActivityID>9</ActivityID><VersionID>10</VersionID><PCInfo>0</PCInfo></Config>");
+            try
+            {
+                ConfigManager.GetInstance().ReadConfig(path);
+                Assert.Equal(0, ConfigManager.GetInstance().AppConfig.PCInfo);
+
+                ConfigManager.GetInstance().WritePCConfig(path);
+                ConfigManager.GetInstance().ReadConfig(path);
+
+                ConfigInfo config = ConfigManager.GetInstance().AppConfig;
+                Assert.Equal(1, config.PCInfo);
+                Assert.Equal("2.1.0.3", config.Version);
+                Assert.Equal(new[] { 7, 8, 9, 10 }, new[] { config.ProductID, config.SiteID, config.ActivityID, config.VersionID });
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void UserManager_CreatesTheRegisterDatabaseWithNoEffectiveUser()
+        {
+            string db = Path.Combine(AppContext.BaseDirectory, "AndroidDataRecoveryReg.db");
+            string saved = db + ".saved";
+            if (File.Exists(db))
+            {
+                File.Move(db, saved, true);
+            }
+            try
+            {
+                // A fresh manager, as at the program's first start.
+                var manager = (UserManager)Activator.CreateInstance(typeof(UserManager), true);
+
+                Assert.True(File.Exists(db));
+                Assert.False(manager.IsCurrentUserEffective());
+                using (var connection = new SQLiteConnection("Data Source = " + db))
+                {
+                    connection.Open();
+                    using (var command = new SQLiteCommand("SELECT name, code, level, registerTime, effective, limitTime, result, limitCount FROM User", connection))
+                    using (var reader = command.ExecuteReader())
+                    {
+                        Assert.False(reader.Read());
+                    }
+                }
+            }
+            finally
+            {
+                SQLiteConnection.ClearAllPools();
+                File.Delete(db);
+                if (File.Exists(saved))
+                {
+                    File.Move(saved, db);
+                }
+            }
+        }
+
+        [Fact]
+        public void VersionManager_ReadsEveryFieldOfTheShippedDatabaseAndKeepsASkippedVersion()
+        {
+            VersionInfo version = VersionManager.GetInstance().CurrentVersion;
+            Assert.Equal("Android Data Recovery", version.SoftName);
+            Assert.Equal("1.0.0.0", version.Version);
+            Assert.NotNull(version.RegisterMasks);
+            Assert.Equal(1, version.VersionID);
+            Assert.Equal("", version.SkipVersion);
+            Assert.True(version.Links.ContainsKey("RegisterURL"));
+
+            try
+            {
+                VersionManager.GetInstance().SkipVersion("1.0.0.10");
+                var reread = (VersionManager)Activator.CreateInstance(typeof(VersionManager), true);
+                Assert.Equal("1.0.0.10", reread.CurrentVersion.SkipVersion);
+            }
+            finally
+            {
+                VersionManager.GetInstance().SkipVersion("");
+            }
+        }
+    }
+}

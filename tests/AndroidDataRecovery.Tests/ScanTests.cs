@@ -1,0 +1,235 @@
+using System.Data.SQLite;
+using Android_Data_Recovery.Managers;
+using Android_Data_Recovery.ViewModel;
+using DataRecoverFunction;
+using DeviceService;
+using Xunit;
+
+namespace AndroidDataRecovery.Tests
+{
+    [Collection("Phone")]
+    public class ScanTests
+    {
+        /// <summary>
+        /// A phone with two contacts, two calls, two SMS threads (one with a contact), a WhatsApp
+        /// chat, and files: a WhatsApp picture, a photo, a song and a document present, and one of
+        /// each deleted, and a video.
+        /// </summary>
+        private static TestPhone MakePhone()
+        {
+            var phone = new TestPhone("model=A5\nmanufacturer=Samsung\nversion=8.0\n");
+            Database(phone, "contacts2.db",
+                "CREATE TABLE raw_contacts (_id INTEGER PRIMARY KEY, display_name TEXT)",
+                "CREATE TABLE data (_id INTEGER PRIMARY KEY, raw_contact_id INTEGER, mimetype_id INTEGER, data1 TEXT)",
+                "INSERT INTO raw_contacts VALUES (1, 'Alice'), (2, 'Bob')",
+                "INSERT INTO data (raw_contact_id, mimetype_id, data1) VALUES (1, 7, 'Alice'), (1, 5, '0151111'), (1, 1, 'alice@example.org'), (2, 7, 'Bob'), (2, 5, '0152222')");
+            Database(phone, "calllog.db",
+                "CREATE TABLE calls (_id INTEGER PRIMARY KEY, name TEXT, number TEXT, date INTEGER, type INTEGER, duration INTEGER)",
+                "INSERT INTO calls (name, number, date, type, duration) VALUES ('Alice', '0151111', 1600000000000, 1, 65), ('', '0153333', 1600000100000, 3, 0)");
+            Database(phone, "mmssms.db",
+                "CREATE TABLE sms (_id INTEGER PRIMARY KEY, thread_id INTEGER, address TEXT, date INTEGER, type INTEGER, body TEXT)",
+                "INSERT INTO sms (thread_id, address, date, type, body) VALUES (1, '0151111', 1600000000000, 1, 'Hi there'), (1, '0151111', 1600000060000, 2, 'Hello Alice'), (2, '0154444', 1600000120000, 1, 'Your code is 1234')");
+            Database(phone, "msgstore.db",
+                "CREATE TABLE messages (_id INTEGER PRIMARY KEY, key_remote_jid TEXT, key_from_me INTEGER, data TEXT, timestamp INTEGER)",
+                "INSERT INTO messages (key_remote_jid, key_from_me, data, timestamp) VALUES ('4915551@s.whatsapp.net', 1, 'Are you coming?', 1600000000000), ('4915551@s.whatsapp.net', 0, 'Yes', 1600000060000)");
+            phone.AddFile("sdcard/WhatsApp/Media/IMG-1.jpg", "picture 1");
+            phone.AddFile("deleted/WhatsApp/Media/IMG-2.jpg", "picture 2");
+            phone.AddFile("sdcard/DCIM/photo.jpg", "photo");
+            phone.AddFile("deleted/DCIM/lost.jpg", "lost photo");
+            phone.AddFile("sdcard/Movies/clip.mp4", "clip");
+            phone.AddFile("sdcard/Music/song.mp3", "song");
+            phone.AddFile("deleted/Music/old.mp3", "old song");
+            phone.AddFile("sdcard/Documents/report.pdf", "report");
+            phone.AddFile("deleted/Documents/gone.txt", "gone");
+            return phone;
+        }
+
+        private static void Database(TestPhone phone, string name, params string[] sql)
+        {
+            string file = Path.Combine(phone.Folder, "databases", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var connection = new SQLiteConnection("Data Source=" + file))
+            {
+                connection.Open();
+                foreach (string statement in sql)
+                {
+                    using (var command = new SQLiteCommand(statement, connection))
+                    {
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Scans every type through the scan view model and waits for the engine's completion.
+        /// </summary>
+        private static ScanTypeSelectViewModel Scan()
+        {
+            ScanTypeSelectViewModel scan = ViewModelLocator.GetInstance().ScanTypeSelect;
+            var completed = new ManualResetEventSlim();
+            ScanCompletedEventHandle handler = (sender, args) => completed.Set();
+            DataRecover.GetInstance().ScanCompletedChangeEvent += handler;
+            try
+            {
+                scan.StartScan();
+                Assert.True(completed.Wait(30000), "the scan did not complete");
+            }
+            finally
+            {
+                DataRecover.GetInstance().ScanCompletedChangeEvent -= handler;
+            }
+            return scan;
+        }
+
+        /// <summary>
+        /// The scan view model is made with no phone connected, as the program makes it before the
+        /// phone is ready; a view model made for a connected phone runs adb.
+        /// </summary>
+        private static void MakeScanViewModelWithoutPhone()
+        {
+            Environment.SetEnvironmentVariable("ANDROID_DEVICE_DIR", null);
+            TestPhone.WaitForState(DeviceState.Disconnected, () => DeviceManager.GetInstance().RefreshtDevice());
+            Assert.NotNull(ViewModelLocator.GetInstance().ScanTypeSelect);
+        }
+
+        [Fact]
+        public void AScanFillsEachViewModelWithThePhonesItems_DeletedOnesMarked()
+        {
+            MakeScanViewModelWithoutPhone();
+            using (var phone = MakePhone())
+            {
+                Scan();
+                ViewModelLocator vm = ViewModelLocator.GetInstance();
+
+                ContactsSelectedItem alice = vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Alice");
+                Assert.Equal(2, vm.Contacts.SourceContactsInfoList.Count);
+                Assert.Equal("0151111", alice.MainNumber);
+                Assert.Equal(new[] { "alice@example.org" }, alice.EmailList);
+
+                Assert.Equal(new[] { "0151111", "0153333" }, vm.CallHistory.SourceCallHistoryInfoList.Select(item => item.Info.PhoneNumber).OrderBy(n => n));
+                Assert.Equal("00:01:05", vm.CallHistory.SourceCallHistoryInfoList.Single(item => item.Info.PhoneName == "Alice").Info.Duration);
+
+                Assert.Equal(2, vm.Messages.SourceMessagesInfoList.Count);
+                MessagesInfoWrapper thread = vm.Messages.SourceMessagesInfoList.Single(item => item.Info.PhoneNumber == "0151111").Info;
+                Assert.Equal("Alice", thread.Name);
+                Assert.Equal(new[] { MessagePort.FROM, MessagePort.TO }, thread.ContentList.Select(content => content.Port));
+                Assert.Equal(new[] { "Hi there", "Hello Alice" }, thread.ContentList.Select(content => content.Content));
+
+                MessagesInfoWrapper chat = vm.Whatsapp.SourceWhatsappInfoList.Single().Info;
+                Assert.Equal("4915551", chat.PhoneNumber);
+                Assert.Equal(new[] { MessagePort.SEND, MessagePort.RECEIVE }, chat.ContentList.Select(content => content.Port));
+
+                Assert.Equal(new[] { "lost.jpg", "photo.jpg" }, vm.Photos.SourcePhotoInfoList.Select(item => item.Info.PhotoName).OrderBy(n => n));
+                Assert.True(vm.Photos.SourcePhotoInfoList.Single(item => item.Info.PhotoName == "lost.jpg").Info.IsDeleted);
+                Assert.Equal("clip.mp4", vm.Videos.SourceVideoInfoList.Single().Info.VideoName);
+                Assert.Equal(new[] { "IMG-2.jpg" }, vm.WhatsappAttachment.SourceWhatsappAtcInfoList.Where(item => item.Info.IsDeleted).Select(item => item.Info.PhotoName));
+                Assert.Equal(2, vm.WhatsappAttachment.SourceWhatsappAtcInfoList.Count);
+                Assert.Equal(new[] { "old.mp3" }, vm.Music.SourceMusicInfoList.Where(item => item.Info.IsDeleted).Select(item => item.Info.MusicName));
+                Assert.Equal(2, vm.Music.SourceMusicInfoList.Count);
+                Assert.Equal(new[] { "gone.txt" }, vm.Document.SourceDocumentInfoList.Where(item => item.Info.IsDeleted).Select(item => item.Info.Name));
+                Assert.Equal(2, vm.Document.SourceDocumentInfoList.Count);
+            }
+        }
+
+        [Fact]
+        public void TheDeletedOnlyFilterAndATextSearchLeaveTheMatchingItems()
+        {
+            MakeScanViewModelWithoutPhone();
+            using (var phone = MakePhone())
+            {
+                Scan();
+                ViewModelLocator vm = ViewModelLocator.GetInstance();
+
+                vm.Music.FilterDeletedData(DataShowMode.SHOW_ONLY_DELETED);
+                Assert.Equal(new[] { "old.mp3" }, vm.Music.MusicInfoList.Select(item => item.Info.MusicName));
+
+                vm.Document.FilterDeletedData(DataShowMode.SHOW_ONLY_EXSITED);
+                Assert.Equal(new[] { "report.pdf" }, vm.Document.DocumentInfoList.Select(item => item.Info.Name));
+
+                vm.Messages.FilterItemContainText("code");
+                Assert.Equal(new[] { "0154444" }, vm.Messages.MessagesInfoList.Select(item => item.Info.PhoneNumber));
+
+                vm.Contacts.FilterItemContainText("0152");
+                Assert.Equal(new[] { "Bob" }, vm.Contacts.ContactsInfoList.Select(item => item.Name));
+            }
+        }
+
+        [Fact]
+        public void SelectedCountsFollowTheSelection_AlsoForItemsAFilterHides()
+        {
+            MakeScanViewModelWithoutPhone();
+            using (var phone = MakePhone())
+            {
+                Scan();
+                ViewModelLocator vm = ViewModelLocator.GetInstance();
+
+                foreach (MusicSelectedItem song in vm.Music.SourceMusicInfoList)
+                {
+                    song.IsSelected = true;
+                }
+                vm.Music.FilterItemContainText("no such song");
+                Assert.Empty(vm.Music.MusicInfoList);
+                Assert.Equal(2, vm.Music.SelectedItemCount());
+
+                vm.Contacts.SelectAll();
+                vm.Contacts.FilterItemContainText("Alice");
+                vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Alice").IsSelected = false;
+                Assert.Equal(1, vm.Contacts.SelectedItemCount());
+                Assert.True(vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Bob").Info.IsCheck);
+                Assert.False(vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Alice").Info.IsCheck);
+            }
+        }
+
+        [Fact]
+        public void Recover_WritesOnlyTheCheckedItemsOfEachTypeReadably_AndEndsAt100()
+        {
+            MakeScanViewModelWithoutPhone();
+            using (var phone = MakePhone())
+            {
+                ScanTypeSelectViewModel scan = Scan();
+                ViewModelLocator vm = ViewModelLocator.GetInstance();
+                vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Bob").IsSelected = true;
+                vm.CallHistory.SourceCallHistoryInfoList.Single(item => item.Info.PhoneNumber == "0153333").IsSelected = true;
+                vm.Messages.SourceMessagesInfoList.Single(item => item.Info.PhoneNumber == "0151111").IsSelected = true;
+                vm.Whatsapp.SourceWhatsappInfoList.Single().IsSelected = true;
+                vm.WhatsappAttachment.SourceWhatsappAtcInfoList.Single(item => item.Info.IsDeleted).IsSelected = true;
+                vm.Music.SourceMusicInfoList.Single(item => item.Info.IsDeleted).IsSelected = true;
+                vm.Document.SourceDocumentInfoList.Single(item => !item.Info.IsDeleted).IsSelected = true;
+                scan.InitItemCheck();
+
+                string dir = Path.Combine(phone.Folder, "recovered");
+                var progress = new List<double>();
+                RecoverProgressChangeEventHandle handler = (sender, args) => progress.Add(args.ProgressValue);
+                DataRecover.GetInstance().RecoverProgressChangeEvent += handler;
+                try
+                {
+                    DataRecover.GetInstance().StartLocalRecover(dir);
+                }
+                finally
+                {
+                    DataRecover.GetInstance().RecoverProgressChangeEvent -= handler;
+                }
+
+                string contacts = File.ReadAllText(Path.Combine(dir, "Contacts", "contacts.vcf"));
+                Assert.Contains("FN:Bob", contacts);
+                Assert.DoesNotContain("Alice", contacts);
+                string calls = File.ReadAllText(Path.Combine(dir, "CallHistory", "call_history.csv"));
+                Assert.Contains("0153333,Missed", calls);
+                Assert.DoesNotContain("0151111", calls);
+                string messages = File.ReadAllText(Path.Combine(dir, "Messages", "messages.txt"));
+                Assert.Contains("Me: Hello Alice", messages);
+                Assert.DoesNotContain("Your code", messages);
+                Assert.Contains("Me: Are you coming?", File.ReadAllText(Path.Combine(dir, "WhatsApp", "whatsapp.txt")));
+                Assert.Equal(new[] { "lost.jpg", "photo.jpg" }, vm.Photos.SourcePhotoInfoList.Select(item => item.Info.PhotoName).OrderBy(n => n));
+                Assert.True(vm.Photos.SourcePhotoInfoList.Single(item => item.Info.PhotoName == "lost.jpg").Info.IsDeleted);
+                Assert.Equal("clip.mp4", vm.Videos.SourceVideoInfoList.Single().Info.VideoName);
+                Assert.Equal(new[] { "IMG-2.jpg" }, Directory.GetFiles(Path.Combine(dir, "WhatsApp Attachments")).Select(Path.GetFileName));
+                Assert.Equal("old song", File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "Music")).Single()));
+                Assert.Equal(new[] { "report.pdf" }, Directory.GetFiles(Path.Combine(dir, "Documents")).Select(Path.GetFileName));
+                Assert.Equal(new[] { 100.0 }, progress.Where(value => value > 99));
+                Assert.Equal(100, progress.Last());
+            }
+        }
+    }
+}
