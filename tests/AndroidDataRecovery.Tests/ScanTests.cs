@@ -62,11 +62,13 @@ namespace AndroidDataRecovery.Tests
         }
 
         /// <summary>
-        /// Scans every type through the scan view model and waits for the engine's completion.
+        /// Connects the phone, scans every type through the scan view model and waits for the
+        /// engine's completion.
         /// </summary>
         private static ScanTypeSelectViewModel Scan()
         {
-            ScanTypeSelectViewModel scan = ViewModelLocator.GetInstance().ScanTypeSelect;
+            TestPhone.WaitForState(DeviceState.Connected, () => DeviceManager.GetInstance().RefreshtDevice());
+            ScanTypeSelectViewModel scan = ScanViewModel.Value;
             var completed = new ManualResetEventSlim();
             ScanCompletedEventHandle handler = (sender, args) => completed.Set();
             DataRecover.GetInstance().ScanCompletedChangeEvent += handler;
@@ -82,25 +84,46 @@ namespace AndroidDataRecovery.Tests
             return scan;
         }
 
+        private static readonly Lazy<ScanTypeSelectViewModel> ScanViewModel = new Lazy<ScanTypeSelectViewModel>(MakeScanViewModel);
+
         /// <summary>
-        /// The scan view model is made with no phone connected, as the program makes it before the
-        /// phone is ready; a view model made for a connected phone runs adb.
+        /// Makes the scan view model once (ViewModelLocator keeps it) as the program does: with the
+        /// phone connected, so it listens to the engine's scan events. Its constructor runs
+        /// CurrentDirectory + "\\adb\\adb.exe"; on Linux that string names a file in the parent
+        /// folder, so the test's stand-in for adb is a shell script of exactly that name.
         /// </summary>
-        private static void MakeScanViewModelWithoutPhone()
+        private static ScanTypeSelectViewModel MakeScanViewModel()
         {
-            Environment.SetEnvironmentVariable("ANDROID_DEVICE_DIR", null);
-            TestPhone.WaitForState(DeviceState.Disconnected, () => DeviceManager.GetInstance().RefreshtDevice());
-            Assert.NotNull(ViewModelLocator.GetInstance().ScanTypeSelect);
+            string previous = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "app-" + Path.GetRandomFileName())).FullName;
+            string folder = Environment.CurrentDirectory;
+            string adb = folder + "\\adb\\adb.exe";
+            try
+            {
+                File.WriteAllText(adb, "#!/bin/sh\necho '[ro.product.model]: [A5]'\n");
+                File.SetUnixFileMode(adb, File.GetUnixFileMode(adb) | UnixFileMode.UserExecute | UnixFileMode.GroupExecute | UnixFileMode.OtherExecute);
+                return ViewModelLocator.GetInstance().ScanTypeSelect;
+            }
+            finally
+            {
+                Environment.CurrentDirectory = previous;
+                File.Delete(adb);
+                Directory.Delete(folder);
+            }
         }
 
         [Fact]
         public void AScanFillsEachViewModelWithThePhonesItems_DeletedOnesMarked()
         {
-            MakeScanViewModelWithoutPhone();
             using (var phone = MakePhone())
             {
-                Scan();
+                ScanTypeSelectViewModel scan = Scan();
                 ViewModelLocator vm = ViewModelLocator.GetInstance();
+
+                // The engine's count events reach the scan view model, each deleted item counted as deleted.
+                Assert.Equal(new[] { 2, 2, 2, 1, 2, 2, 1, 2, 2 }, new[] { scan.ContactsCount, scan.CallHistoryCount, scan.MessagingCount, scan.WhatsappCount, scan.WhatsappAtcCount, scan.GalleryCount, scan.VideoCount, scan.MusicCount, scan.DocumentCount });
+                Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 0, 1, 1 }, new[] { scan.DeletedContactsCount, scan.DeletedCallHistoryCount, scan.DeletedMessagingCount, scan.DeletedWhatsappCount, scan.DeletedWhatsappAtcCount, scan.DeletedGalleryCount, scan.DeletedVideoCount, scan.DeletedMusicCount, scan.DeletedDocumentCount });
+                Assert.True(scan.EnableRecover);
 
                 ContactsSelectedItem alice = vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Alice");
                 Assert.Equal(2, vm.Contacts.SourceContactsInfoList.Count);
@@ -135,7 +158,6 @@ namespace AndroidDataRecovery.Tests
         [Fact]
         public void TheDeletedOnlyFilterAndATextSearchLeaveTheMatchingItems()
         {
-            MakeScanViewModelWithoutPhone();
             using (var phone = MakePhone())
             {
                 Scan();
@@ -158,7 +180,6 @@ namespace AndroidDataRecovery.Tests
         [Fact]
         public void SelectedCountsFollowTheSelection_AlsoForItemsAFilterHides()
         {
-            MakeScanViewModelWithoutPhone();
             using (var phone = MakePhone())
             {
                 Scan();
@@ -184,7 +205,6 @@ namespace AndroidDataRecovery.Tests
         [Fact]
         public void Recover_WritesOnlyTheCheckedItemsOfEachTypeReadably_AndEndsAt100()
         {
-            MakeScanViewModelWithoutPhone();
             using (var phone = MakePhone())
             {
                 ScanTypeSelectViewModel scan = Scan();
@@ -221,9 +241,6 @@ namespace AndroidDataRecovery.Tests
                 Assert.Contains("Me: Hello Alice", messages);
                 Assert.DoesNotContain("Your code", messages);
                 Assert.Contains("Me: Are you coming?", File.ReadAllText(Path.Combine(dir, "WhatsApp", "whatsapp.txt")));
-                Assert.Equal(new[] { "lost.jpg", "photo.jpg" }, vm.Photos.SourcePhotoInfoList.Select(item => item.Info.PhotoName).OrderBy(n => n));
-                Assert.True(vm.Photos.SourcePhotoInfoList.Single(item => item.Info.PhotoName == "lost.jpg").Info.IsDeleted);
-                Assert.Equal("clip.mp4", vm.Videos.SourceVideoInfoList.Single().Info.VideoName);
                 Assert.Equal(new[] { "IMG-2.jpg" }, Directory.GetFiles(Path.Combine(dir, "WhatsApp Attachments")).Select(Path.GetFileName));
                 Assert.Equal("old song", File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "Music")).Single()));
                 Assert.Equal(new[] { "report.pdf" }, Directory.GetFiles(Path.Combine(dir, "Documents")).Select(Path.GetFileName));

@@ -69,11 +69,12 @@ namespace Android_Data_Recovery.Dialogs
         }
 
         /// <summary>
-        /// Runs on every close path, including completion and cancel, so StopRecover can be called
-        /// more than once.
+        /// Runs on every close path, including completion, cancel and the title bar, so the
+        /// progress handler is removed and StopRecover can be called more than once.
         /// </summary>
         private void recover_progress_dialog_Closed(object sender, EventArgs e)
         {
+            DataRecover.GetInstance().RecoverProgressChangeEvent -= RecoverProgressDialog_RecoverProgressChangeEvent;
             DataRecover.GetInstance().StopRecover();
         }
     }

@@ -217,9 +217,9 @@ namespace Android_Data_Recovery.View
             // directly.
             detailButton.IsChecked = true;
             ContentControl.Content = deviceInfoView;
-            // This shows the progress panel regardless of EnableRecover, unlike the detail branch
-            // of the menu handler.
-            UpContentControl.Content = scanProgressView;
+            // As in the detail branch of the menu handler, the progress panel shows only while the
+            // scan runs: a scan that completed before this page loaded leaves no progress to show.
+            UpContentControl.Content = ViewModelLocator.GetInstance().ScanTypeSelect.EnableRecover ? null : scanProgressView;
             // Loaded can fire more than once for the same instance, so the handler is removed
             // before it is added again; this keeps one subscription per instance.
             DataRecover.GetInstance().ScanCompletedChangeEvent -= Recover_ScanCompletedChangeEvent;
