@@ -76,11 +76,10 @@ namespace AndroidDataRecovery.Tests
         public void VersionManager_ReadsEveryFieldOfTheShippedDatabaseAndKeepsASkippedVersion()
         {
             VersionInfo version = VersionManager.GetInstance().CurrentVersion;
-            Assert.Equal("Android Data Recovery", version.SoftName);
-            Assert.Equal("1.0.0.0", version.Version);
+            Assert.Equal(new[] { "Android Data Recovery", "1.0.0.0", "1.0.0", "2026-12-14", "" },
+                new[] { version.SoftName, version.Version, version.VersionName, version.BuildTime, version.SkipVersion });
             Assert.NotNull(version.RegisterMasks);
-            Assert.Equal(1, version.VersionID);
-            Assert.Equal("", version.SkipVersion);
+            Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { version.ProductID, version.SiteID, version.ActivityID, version.VersionID });
             Assert.True(version.Links.ContainsKey("RegisterURL"));
 
             try
