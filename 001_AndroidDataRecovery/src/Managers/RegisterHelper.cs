@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading.Tasks;
 using Android_Data_Recovery.Helper;
 using Peldabex.Util;
 
@@ -75,17 +74,11 @@ namespace Android_Data_Recovery.Managers
         /// Checks the e-mail and code, then asks the licence server. An ill-formed e-mail or code
         /// and any answer of the server give RegistrationState_RegisterFail; no URL or no answer
         /// gives RegistrationState_NetWorkError. The callback gets the state first, then
-        /// RegistrationStateChangeEvent is raised. With isAsync false (the only caller's choice)
-        /// all of this runs on the calling thread.
+        /// RegistrationStateChangeEvent is raised. All of this runs on the calling thread; the
+        /// only caller passes false for isAsync and already runs on a pool thread.
         /// </summary>
         public void Register(string email, string code, Action<RegistrationState> callback, bool isAsync)
         {
-            if (isAsync)
-            {
-                Task.Factory.StartNew(() => Register(email, code, callback, false));
-                return;
-            }
-
             RegistrationState state;
             if (!Verify.IsEmail(email) || !Verify.IsRegistrationCode(code))
             {
