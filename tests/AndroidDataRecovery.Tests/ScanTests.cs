@@ -124,6 +124,9 @@ namespace AndroidDataRecovery.Tests
                 Assert.Equal(new[] { 2, 2, 2, 1, 2, 2, 1, 2, 2 }, new[] { scan.ContactsCount, scan.CallHistoryCount, scan.MessagingCount, scan.WhatsappCount, scan.WhatsappAtcCount, scan.GalleryCount, scan.VideoCount, scan.MusicCount, scan.DocumentCount });
                 Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 0, 1, 1 }, new[] { scan.DeletedContactsCount, scan.DeletedCallHistoryCount, scan.DeletedMessagingCount, scan.DeletedWhatsappCount, scan.DeletedWhatsappAtcCount, scan.DeletedGalleryCount, scan.DeletedVideoCount, scan.DeletedMusicCount, scan.DeletedDocumentCount });
                 Assert.True(scan.EnableRecover);
+                // The pulled databases are no longer open, so the next scan can pull over them.
+                string pulled = Path.Combine(Path.GetTempPath(), "DataBase");
+                Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd").Select(fd => new FileInfo(fd).LinkTarget), target => target != null && target.StartsWith(pulled));
 
                 ContactsSelectedItem alice = vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Alice");
                 Assert.Equal(2, vm.Contacts.SourceContactsInfoList.Count);

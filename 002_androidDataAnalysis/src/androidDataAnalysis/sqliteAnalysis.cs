@@ -214,6 +214,7 @@ namespace androidDataAnalysis
                     // closed along with the reader.
                     reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
                     ProcessSqlReader(reader);
+                    reader.Close();
                     conn.Close();
                 }
             }
