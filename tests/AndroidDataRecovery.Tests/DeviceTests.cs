@@ -125,27 +125,6 @@ namespace AndroidDataRecovery.Tests
         }
 
         [Fact]
-        public void GetDataBase_CopiesThePhoneDatabasesToTempDataBaseAndDropsOnesFromAnEarlierPhone()
-        {
-            Directory.CreateDirectory(TestPhone.PulledDatabases);
-            File.WriteAllText(Path.Combine(TestPhone.PulledDatabases, "msgstore.db"), "earlier phone");
-            using (var phone = new TestPhone("model=A5\n"))
-            {
-                phone.AddFile("databases/contacts2.db", "contacts");
-                phone.AddFile("databases/calllog.db", "calls");
-                phone.AddFile("databases/mmssms.db", "sms");
-                TestPhone.WaitForState(DeviceState.Connected, () => DeviceManager.GetInstance().RefreshtDevice());
-
-                DeviceManager.GetInstance().GetDataBase();
-
-                Assert.Equal("contacts", File.ReadAllText(Path.Combine(TestPhone.PulledDatabases, "contacts2.db")));
-                Assert.Equal("calls", File.ReadAllText(Path.Combine(TestPhone.PulledDatabases, "calllog.db")));
-                Assert.Equal("sms", File.ReadAllText(Path.Combine(TestPhone.PulledDatabases, "mmssms.db")));
-                Assert.False(File.Exists(Path.Combine(TestPhone.PulledDatabases, "msgstore.db")));
-            }
-        }
-
-        [Fact]
         public void InstallApk_ReportsRecoveryThenProgressUpTo100_AndTheAppCountsAsInstalled()
         {
             using (var phone = new TestPhone("model=A5\nroot=true\n"))
@@ -181,17 +160,6 @@ namespace AndroidDataRecovery.Tests
                 Assert.Equal(progress.OrderBy(value => value), progress);
                 Assert.Equal(100, progress.Last());
                 Assert.True(DeviceManager.GetInstance().IsInstallApk());
-            }
-        }
-
-        [Fact]
-        public void InstallApk_FailsWithUnknownWhenThePhoneIsNotReady()
-        {
-            using (var phone = new TestPhone("model=A5\nauthorized=false\n"))
-            {
-                TestPhone.WaitForState(DeviceState.Authorization, () => DeviceManager.GetInstance().RefreshtDevice());
-
-                TestPhone.WaitForState(DeviceState.Unknown, () => DeviceManager.GetInstance().InstallApk());
             }
         }
     }

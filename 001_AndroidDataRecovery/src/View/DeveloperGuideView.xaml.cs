@@ -33,8 +33,8 @@ namespace Android_Data_Recovery.View
 
         /// <summary>
         /// Each version button swaps in its own guide template, and the shared radio group keeps
-        /// only one checked. On load the guide area shows what DeveloperGuideViewTemplateSelector
-        /// picks for the phone's Android version, or stays empty when that version is unknown.
+        /// only one checked. Nothing is set on load, so the guide area stays empty until a button
+        /// is clicked.
         /// </summary>
         private void btn_andriod2_3_or_ealier_Click(object sender, RoutedEventArgs e)
         {
