@@ -21,8 +21,8 @@ namespace androidDataAnalysis
                 
                 m_dbAnalyse.Add("select _id, thread_id, address,  date/1000 as datetime, type as flags, body as text from sms order by date desc");
                 
-                // The total counts distinct threads, while each reported entry is a message row.
-                m_calcCount.Add("select count(distinct thread_id) from sms");
+                // The total counts message rows, as each reported entry is one.
+                m_calcCount.Add("select count(_id) from sms");
             	m_contactAnalysis = new ContactAnalysis();
             
             }

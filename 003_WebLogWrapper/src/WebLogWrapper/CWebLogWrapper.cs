@@ -140,6 +140,8 @@ namespace WebLogWrapper
             if (disposing)
             {
                 this.Shutdown();
+                // Frees the native ID buffer that the last ReportFile left.
+                this.m_ReportWrapper?.Dispose();
             }
         }
 
@@ -222,9 +224,13 @@ namespace WebLogWrapper
             // Set before signalling so that the woken loop sees it and exits.
             this.m_Terminate = true;
             this.m_MessageQueueEvent.Set();
-            // Waits at most 60 seconds, and whatever is still queued after that is discarded
-            // unsent.
-            this.m_MessageLoopTask.Wait(60000);
+            // Waits at most 60 seconds. Once the loop has ended, whatever is still queued is
+            // discarded unsent and all is closed; a loop still inside a report is left the lock,
+            // the event and the native object instead of having them closed under it.
+            if (!this.m_MessageLoopTask.Wait(60000))
+            {
+                return;
+            }
             this.m_MessageQueueLock.WaitOne();
             this.m_MessageQueue.Clear();
             this.m_MessageQueueLock.ReleaseMutex();
