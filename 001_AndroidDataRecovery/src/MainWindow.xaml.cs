@@ -211,16 +211,20 @@ namespace Android_Data_Recovery
         /// <summary>
         /// The handler unsubscribes on its first call, so the dialog appears at most once until
         /// Loaded subscribes again. A null args means there is no new version, and no dialog is
-        /// shown.
+        /// shown. The second before the dialog is waited on the thread that raised the event, so
+        /// the window does not freeze.
         /// </summary>
         private void MainWindow_NewVersionEvent(object sender, Android_Data_Recovery.Helper.Version args)
         {
+            if (null != args)
+            {
+                Thread.Sleep(1000);
+            }
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
                 {
                     UpgradeHelper.GetInstance().NewVersionEvent -= new NewVersionEventHandle(MainWindow_NewVersionEvent);
                     if (null != args)
                     {                                   
-                        Thread.Sleep(1000);
                         UpgradeDialog dialog = new UpgradeDialog();
                         dialog.Owner = this;
                         dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;

@@ -1,4 +1,5 @@
 using System.Data.SQLite;
+using Android_Data_Recovery.Helper;
 using Android_Data_Recovery.Managers;
 using Xunit;
 
@@ -32,6 +33,35 @@ namespace AndroidDataRecovery.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void CallCmd_ReturnsBothStreams_AlsoWhenTheErrorsFillThePipe()
+        {
+            // The cmd.exe that CallCmd runs is found on PATH: here a script that writes more to
+            // standard error than a pipe holds before it writes its output.
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            string path = Environment.GetEnvironmentVariable("PATH");
+            try
+            {
+                string cmd = Path.Combine(dir, "cmd.exe");
+                File.WriteAllText(cmd, "#!/bin/sh\nhead -c 200000 /dev/zero | tr '\\0' e >&2\necho done\n");
+                File.SetUnixFileMode(cmd, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+                Environment.SetEnvironmentVariable("PATH", dir + Path.PathSeparator + path);
+                string output = null;
+                string error = null;
+
+                Task call = Task.Run(() => CommonHelper.CallCmd("TASKKILL /F /IM adb.exe /T", out output, out error));
+
+                Assert.True(call.Wait(10000), "CallCmd did not return");
+                Assert.Equal("done\n", output);
+                Assert.Equal(200000, error.Length);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
             }
         }
 

@@ -89,15 +89,12 @@ namespace AndroidDataRecovery.Tests
         /// <summary>
         /// Makes the scan view model once (ViewModelLocator keeps it) as the program does: with the
         /// phone connected, so it listens to the engine's scan events. Its constructor runs
-        /// CurrentDirectory + "\\adb\\adb.exe"; on Linux that string names a file in the parent
+        /// BaseDirectory + "adb\\adb.exe"; on Linux that string names a file in the test's own
         /// folder, so the test's stand-in for adb is a shell script of exactly that name.
         /// </summary>
         private static ScanTypeSelectViewModel MakeScanViewModel()
         {
-            string previous = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "app-" + Path.GetRandomFileName())).FullName;
-            string folder = Environment.CurrentDirectory;
-            string adb = folder + "\\adb\\adb.exe";
+            string adb = AppContext.BaseDirectory + "adb\\adb.exe";
             try
             {
                 File.WriteAllText(adb, "#!/bin/sh\necho '[ro.product.model]: [A5]'\n");
@@ -106,9 +103,7 @@ namespace AndroidDataRecovery.Tests
             }
             finally
             {
-                Environment.CurrentDirectory = previous;
                 File.Delete(adb);
-                Directory.Delete(folder);
             }
         }
 
@@ -178,6 +173,43 @@ namespace AndroidDataRecovery.Tests
                 vm.Contacts.FilterItemContainText("0152");
                 Assert.Equal(new[] { "Bob" }, vm.Contacts.ContactsInfoList.Select(item => item.Name));
             }
+        }
+
+        [Fact]
+        public void AnItemArrivingWhileASearchShowsNothing_IsKeptAndShown()
+        {
+            using (var phone = MakePhone())
+            {
+                Scan();
+                ViewModelLocator vm = ViewModelLocator.GetInstance();
+                vm.Contacts.FilterItemContainText("no match");
+                vm.CallHistory.FilterItemContainText("no match");
+                vm.Messages.FilterItemContainText("no match");
+                vm.Whatsapp.FilterItemContainText("no match");
+                vm.Music.FilterItemContainText("no match");
+                vm.Document.FilterItemContainText("no match");
+
+                vm.Contacts.ReceiverData(new ContactsInfoWrapper { Name = "Carol" });
+                vm.CallHistory.ReceiverData(new CallHistoryInfoWrapper { PhoneNumber = "0155555" });
+                vm.Messages.ReceiverData(new MessagesInfoWrapper { PhoneNumber = "0155555" });
+                vm.Whatsapp.ReceiverData(new MessagesInfoWrapper { PhoneNumber = "4915552" });
+                vm.Music.ReceiverData(new MusicInfoWrapper { MusicName = "late.mp3" });
+                vm.Document.ReceiverData(new DocumentInfoWrapper { Name = "late.txt" });
+
+                Assert.Equal(new[] { 3, 3, 3, 2, 3, 3 }, new[] { vm.Contacts.SourceContactsInfoList.Count, vm.CallHistory.SourceCallHistoryInfoList.Count, vm.Messages.SourceMessagesInfoList.Count, vm.Whatsapp.SourceWhatsappInfoList.Count, vm.Music.SourceMusicInfoList.Count, vm.Document.SourceDocumentInfoList.Count });
+                Assert.Equal("Carol", vm.Contacts.ContactsInfoList.Single().Name);
+                Assert.Equal("0155555", vm.CallHistory.CallHistoryInfoList.Single().Info.PhoneNumber);
+                Assert.Equal("0155555", vm.Messages.MessagesInfoList.Single().Info.PhoneNumber);
+                Assert.Equal("4915552", vm.Whatsapp.WhatsappInfoList.Single().Info.PhoneNumber);
+                Assert.Equal("late.mp3", vm.Music.MusicInfoList.Single().Info.MusicName);
+                Assert.Equal("late.txt", vm.Document.DocumentInfoList.Single().Info.Name);
+            }
+        }
+
+        [Fact]
+        public void GetValidFileName_ReplacesEveryCharacterAFileNameCannotHold()
+        {
+            Assert.Equal("a_b_c_d_e", new MusicViewModel().GetValidFileName("a/b?c\td:e"));
         }
 
         [Fact]

@@ -22,7 +22,8 @@ namespace Android_Data_Recovery.Dialogs
         private static readonly object _lock = new object();
 
         /// <summary>
-        /// Returns one shared window. The public constructor still allows separate instances.
+        /// Returns one shared window until it closes. The public constructor still allows separate
+        /// instances.
         /// </summary>
         public static FolderBrowserDialog GetInstance()
         {
@@ -33,6 +34,8 @@ namespace Android_Data_Recovery.Dialogs
                     if (Instance == null) //第二重检查
                     {
                         Instance = new FolderBrowserDialog();//实例化
+                        // A closed window cannot be shown again, so the next call makes a new one.
+                        Instance.Closed += (sender, e) => Instance = null;
                     }
                 }
             }

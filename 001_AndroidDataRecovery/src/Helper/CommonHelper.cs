@@ -39,19 +39,24 @@ namespace Android_Data_Recovery.Helper
         {
             strOutput = "";
             strError = "";
-            Process p = new Process();
-            p.StartInfo.FileName = "cmd.exe";
-            p.StartInfo.Arguments = "/C " + strCmd;
-            p.StartInfo.CreateNoWindow = true;
-            p.StartInfo.UseShellExecute = false;
-            p.StartInfo.RedirectStandardOutput = true;
-            p.StartInfo.RedirectStandardError = true;
-            p.Start();
+            using (Process p = new Process())
+            {
+                p.StartInfo.FileName = "cmd.exe";
+                p.StartInfo.Arguments = "/C " + strCmd;
+                p.StartInfo.CreateNoWindow = true;
+                p.StartInfo.UseShellExecute = false;
+                p.StartInfo.RedirectStandardOutput = true;
+                p.StartInfo.RedirectStandardError = true;
+                p.Start();
 
-            strOutput = p.StandardOutput.ReadToEnd();
-            strError = p.StandardError.ReadToEnd();
-            // Called only after both streams have been read to the end.
-            p.WaitForExit();
+                // The error stream is read alongside the output, so a command that fills one pipe
+                // while the other is still open cannot block.
+                var error = p.StandardError.ReadToEndAsync();
+                strOutput = p.StandardOutput.ReadToEnd();
+                strError = error.Result;
+                // Called only after both streams have been read to the end.
+                p.WaitForExit();
+            }
 
             return 0;
         }

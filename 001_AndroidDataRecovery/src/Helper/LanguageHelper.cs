@@ -157,10 +157,10 @@ namespace Android_Data_Recovery.Helper
         /// <param name="lcid"></param>
         public void ChangeLanguage(int lcid)
         {
-            // lcid must match a loaded language. Otherwise Find returns null and the next line
-            // throws, after the previous language has already been unmarked.
+            // An lcid with no loaded language, such as a stored code whose folder is gone, falls
+            // back to the first loaded language.
             CurrentLanguage.IsCurrentLanguage = false;
-            CurrentLanguage = LanguageInfos.Find(p => p.LanguageCulture.LCID == lcid);
+            CurrentLanguage = LanguageInfos.Find(p => p.LanguageCulture.LCID == lcid) ?? LanguageInfos.FirstOrDefault();
             CurrentLanguage.IsCurrentLanguage = true;
             try
             {
@@ -356,20 +356,22 @@ namespace Android_Data_Recovery.Helper
 
                     if (defaultLang != null)
                     {
-                        // Assigned directly: IsCurrentLanguage stays false, no resources are
-                        // applied and ChangeLanguageEvent is not raised.
+                        // Assigned directly: no resources are applied and ChangeLanguageEvent is
+                        // not raised.
                         CurrentLanguage = defaultLang;
                     }
                     else
                     {
                         CurrentLanguage = LanguageInfos.FirstOrDefault();
                     }
+                    // Marked, so the language menu shows it as the current one.
+                    CurrentLanguage.IsCurrentLanguage = true;
                 }
                 else
                 {
                     // An unknown code leaves langid at 0, and CurrentLanguage stays the empty
-                    // constructor value. A known code whose folder was not loaded throws in
-                    // ChangeLanguage.
+                    // constructor value. A known code whose folder was not loaded gets the first
+                    // loaded language in ChangeLanguage.
                     int langid = 0;
                     if (lang.Equals("ja", StringComparison.OrdinalIgnoreCase))
                         langid = 1041;
@@ -402,7 +404,7 @@ namespace Android_Data_Recovery.Helper
         public string FindKey(string value)
         {
             //遍历查找key值
-            if (CurrentLanguage != null)
+            if (CurrentLanguage != null && CurrentLanguage.LanguageResource != null)
             {
                 // Returns the first key whose value matches, or the input unchanged when none
                 // does. With duplicate values, the dictionary's order decides which key wins.

@@ -115,13 +115,13 @@ namespace Android_Data_Recovery.Helper
                     }
                     catch (Exception ex)
                     {
-                        NewVersionEvent.Invoke(instance, null);
+                        NewVersionEvent?.Invoke(instance, null);
                     }
                 }
             }
             catch (Exception ex)
             {
-                NewVersionEvent.Invoke(instance, null);
+                NewVersionEvent?.Invoke(instance, null);
             }
         }
 

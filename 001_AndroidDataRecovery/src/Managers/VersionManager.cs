@@ -139,7 +139,8 @@ namespace Android_Data_Recovery.Managers
                         CurrentVersion.SiteID = Convert.ToInt32(dt.Rows[0]["siteID"]);
                         CurrentVersion.ActivityID = Convert.ToInt32(dt.Rows[0]["activityID"]);
                         CurrentVersion.VersionID = Convert.ToInt32(dt.Rows[0]["versionID"]);
-                        CurrentVersion.SkipVersion = (string)dt.Rows[0]["skipVersion"];
+                        // Empty, not a failure, when no version was ever skipped (NULL).
+                        CurrentVersion.SkipVersion = dt.Rows[0]["skipVersion"].ToString();
                        
                         // A duplicate name throws here as well, and Links stays null.
                         CurrentVersion.Links = helper.Select("SELECT * FROM LinkTable").AsEnumerable().

@@ -220,10 +220,13 @@ namespace Android_Data_Recovery.View
             // As in the detail branch of the menu handler, the progress panel shows only while the
             // scan runs: a scan that completed before this page loaded leaves no progress to show.
             UpContentControl.Content = ViewModelLocator.GetInstance().ScanTypeSelect.EnableRecover ? null : scanProgressView;
-            // Loaded can fire more than once for the same instance, so the handler is removed
-            // before it is added again; this keeps one subscription per instance.
+            // Loaded can fire more than once for the same instance, so the handlers are removed
+            // before they are added again; this keeps one subscription per instance. Unloaded
+            // removes them, so a page that has left the screen no longer handles them.
             DataRecover.GetInstance().ScanCompletedChangeEvent -= Recover_ScanCompletedChangeEvent;
             DataRecover.GetInstance().ScanCompletedChangeEvent += Recover_ScanCompletedChangeEvent;
+            ViewModelLocator.GetInstance().ScanTypeSelect.allCheckedChangedEvent -= ScanTypeSelect_allCheckedChangedEvent;
+            ViewModelLocator.GetInstance().ScanTypeSelect.allCheckedChangedEvent += ScanTypeSelect_allCheckedChangedEvent;
             if (!ViewModelLocator.GetInstance().ScanTypeSelect.ContactsCheck)
             {
                 contactsButton.Visibility = Visibility.Collapsed;
@@ -552,6 +555,8 @@ namespace Android_Data_Recovery.View
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            DataRecover.GetInstance().ScanCompletedChangeEvent -= Recover_ScanCompletedChangeEvent;
+            ViewModelLocator.GetInstance().ScanTypeSelect.allCheckedChangedEvent -= ScanTypeSelect_allCheckedChangedEvent;
         }
     }
 }

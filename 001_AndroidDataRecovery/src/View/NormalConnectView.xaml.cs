@@ -45,7 +45,7 @@ namespace Android_Data_Recovery.View
             if(checkBox_videos.IsChecked == true)
                 WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.SelectDataType01, "Video");
             if (checkBox_whatsapp.IsChecked == true)
-                WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.SelectDataType, "whatsapp");
+                WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.SelectDataType01, "whatsapp");
 
 
             WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.ClickNext, "");
@@ -65,9 +65,9 @@ namespace Android_Data_Recovery.View
                         //Root直接链接
                         string productModel = DeviceManager.GetInstance().CurrentDevice.Info.ProductModel;
                         string sysVersion = DeviceManager.GetInstance().CurrentDevice.Info.SysVersion;
-                        // adb is resolved against the process working directory, not the
-                        // executable's folder, so the app must be started from its install folder.
-                        string filename = Environment.CurrentDirectory + "\\adb\\adb.exe";
+                        // adb is resolved against the executable's folder, whatever the working
+                        // directory.
+                        string filename = AppDomain.CurrentDomain.BaseDirectory + "adb\\adb.exe";
                         ProcessStartInfo start = null;
 
                         // The raw getprop lines matching 'model' are sent with the root analytics
@@ -79,16 +79,18 @@ namespace Android_Data_Recovery.View
                         start.WindowStyle = ProcessWindowStyle.Hidden;
                         start.UseShellExecute = false;
                         start.CreateNoWindow = true;
-                        var process = Process.Start(start);
-                        var textReader = process.StandardOutput;
-                        process.WaitForExit();
-                        //检查是否执行成功
                         string deviceInfo = "";
-                        if (process.HasExited)
+                        using (var process = Process.Start(start))
                         {
-                            deviceInfo = textReader.ReadToEnd();
+                            var textReader = process.StandardOutput;
+                            process.WaitForExit();
+                            //检查是否执行成功
+                            if (process.HasExited)
+                            {
+                                deviceInfo = textReader.ReadToEnd();
 
 
+                            }
                         }
 
                         WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.DeviceHasRootModel, productModel);//获取取消root限制的设备型号

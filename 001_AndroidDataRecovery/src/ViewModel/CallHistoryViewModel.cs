@@ -260,7 +260,7 @@ namespace Android_Data_Recovery.ViewModel
                 else
                 {
                     sourceCallHistoryInfoList.Insert(sourceCallHistoryInfoList.Count - 1, item);
-                    callHistoryInfoList.Insert(callHistoryInfoList.Count - 1, item);
+                    callHistoryInfoList.Insert(Math.Max(callHistoryInfoList.Count - 1, 0), item);
                 }               
             });
         }

@@ -202,7 +202,7 @@ namespace Android_Data_Recovery.ViewModel
                 else
                 {
                     SourceContactsInfoList.Insert(SourceContactsInfoList.Count - 1, item);
-                    ContactsInfoList.Insert(ContactsInfoList.Count - 1, item);
+                    ContactsInfoList.Insert(Math.Max(ContactsInfoList.Count - 1, 0), item);
                 }
             });
         }

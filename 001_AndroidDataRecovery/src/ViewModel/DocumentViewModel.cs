@@ -207,7 +207,7 @@ namespace Android_Data_Recovery.ViewModel
                 else
                 {
                     SourceDocumentInfoList.Insert(SourceDocumentInfoList.Count - 1, item);
-                    DocumentInfoList.Insert(DocumentInfoList.Count - 1, item);
+                    DocumentInfoList.Insert(Math.Max(DocumentInfoList.Count - 1, 0), item);
                 }
             });
         }

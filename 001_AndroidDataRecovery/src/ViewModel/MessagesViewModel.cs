@@ -277,7 +277,7 @@ namespace Android_Data_Recovery.ViewModel
                     // received stays at the end. Receiving A (existing), B (deleted), C (existing)
                     // gives [A], then [B, A], then [B, C, A].
                     SourceMessagesInfoList.Insert(SourceMessagesInfoList.Count - 1, item) ;
-                    MessagesInfoList.Insert(MessagesInfoList.Count - 1, item);
+                    MessagesInfoList.Insert(Math.Max(MessagesInfoList.Count - 1, 0), item);
                 }
             });
 

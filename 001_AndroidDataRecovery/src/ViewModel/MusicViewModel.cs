@@ -150,8 +150,8 @@ namespace Android_Data_Recovery.ViewModel
         /// <returns>原字符串替换后的字符串</returns>
         public string GetValidFileName(String InvaildName)
         {
-            // Replaces each of \ / : * " < > | with '_', so "a/b:c" becomes "a_b_c". The argument
-            // must not be null.
+            // Replaces each of \ / : * ? " < > | and every control character with '_', so "a/b:c?"
+            // becomes "a_b_c_". The argument must not be null.
             string tmp = InvaildName.Replace('\\', '_');
             tmp = tmp.Replace('/', '_');
             tmp = tmp.Replace(':', '_');
@@ -160,6 +160,8 @@ namespace Android_Data_Recovery.ViewModel
             tmp = tmp.Replace('<', '_');
             tmp = tmp.Replace('>', '_');
             tmp = tmp.Replace('|', '_');
+            tmp = tmp.Replace('?', '_');
+            tmp = new string(tmp.Select(c => char.IsControl(c) ? '_' : c).ToArray());
             return tmp;
         }
 
@@ -305,7 +307,7 @@ namespace Android_Data_Recovery.ViewModel
                         // existing item received stays at the end. A (existing), B (deleted), C
                         // (existing) gives [A], then [B, A], then [B, C, A].
                         SourceMusicInfoList.Insert(SourceMusicInfoList.Count - 1, item);
-                        MusicInfoList.Insert(MusicInfoList.Count - 1, item);
+                        MusicInfoList.Insert(Math.Max(MusicInfoList.Count - 1, 0), item);
                     }
 
                 }

@@ -303,7 +303,10 @@ namespace Android_Data_Recovery.ViewModel
                 // refreshCount lets the next five arrivals be queued for thumbnails again.
                 return new RelayCommand(p =>
                 {
-                    imageQueue.Enqueue((PhotosSelectedItem)p);
+                    lock (imageQueue.SyncRoot)
+                    {
+                        imageQueue.Enqueue((PhotosSelectedItem)p);
+                    }
                     isNeedFresh = true;
                     refreshCount = 0;
                 });
@@ -333,7 +336,10 @@ namespace Android_Data_Recovery.ViewModel
                     // and switches isNeedFresh off at 5.
                     if (imageQueue.Count == 0 && isNeedFresh)
                     {
-                        imageQueue.Enqueue(item);
+                        lock (imageQueue.SyncRoot)
+                        {
+                            imageQueue.Enqueue(item);
+                        }
                         refreshCount++;
                         if (refreshCount == 5)
                         {

@@ -153,7 +153,7 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (DeviceManager.GetInstance().CurrentDevice.State == DeviceState.Connected)
             {
-                string adb = Environment.CurrentDirectory + "\\adb\\adb.exe";
+                string adb = AppDomain.CurrentDomain.BaseDirectory + "adb\\adb.exe";
                 ProcessStartInfo pi = null;
                 // Runs getprop on the device through the bundled adb and keeps only lines
                 // containing "model". The raw output is reported as its own analytics value next
@@ -165,15 +165,17 @@ namespace Android_Data_Recovery.ViewModel
                 pi.UseShellExecute = false;
                 pi.CreateNoWindow = true;
 
-                Process proc = Process.Start(pi);
-                var reader = proc.StandardOutput;
-                // WaitForExit without a timeout blocks the constructor until adb returns.
-                proc.WaitForExit();
                 string phoneModel = "";
-
-                if (proc.HasExited == true)
+                using (Process proc = Process.Start(pi))
                 {
-                    phoneModel = reader.ReadToEnd();
+                    var reader = proc.StandardOutput;
+                    // WaitForExit without a timeout blocks the constructor until adb returns.
+                    proc.WaitForExit();
+
+                    if (proc.HasExited == true)
+                    {
+                        phoneModel = reader.ReadToEnd();
+                    }
                 }
 
                 DeviceName = DeviceManager.GetInstance().CurrentDevice.Info.ProductModel;
@@ -848,8 +850,8 @@ namespace Android_Data_Recovery.ViewModel
             {
                 if (!scanThreadTookenSource.IsCancellationRequested)
                 {
-                    // InitScan queues its resets on the UI thread and returns without waiting for
-                    // them to run.
+                    // InitScan runs its resets on the UI thread and returns once they have run, so
+                    // no result of this scan is cleared by them.
                     InitScan();
 
                     DeviceManager.GetInstance().GetDataBase();
@@ -1520,6 +1522,7 @@ namespace Android_Data_Recovery.ViewModel
 
         public void InitScan()
         {
+            var reset = new ManualResetEventSlim();
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
                 // statistic variables init
@@ -1598,7 +1601,9 @@ namespace Android_Data_Recovery.ViewModel
                 {
                     scanTimer.Stop();
                 }
+                reset.Set();
             });
+            reset.Wait();
 
             LogHelper.WriteLog("Init scan finish...");
         }

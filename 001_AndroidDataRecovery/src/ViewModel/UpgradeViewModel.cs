@@ -180,6 +180,7 @@ namespace Android_Data_Recovery.ViewModel
                 {
                     Mode = UpgradeMode.Checking;
                     CurrentVersion = Managers.VersionManager.GetInstance().CurrentVersion.Version;
+                    Android_Data_Recovery.Helper.UpgradeHelper.GetInstance().NewVersionEvent -= UpgradeViewModel_NewVersionEvent;
                     Android_Data_Recovery.Helper.UpgradeHelper.GetInstance().NewVersionEvent += UpgradeViewModel_NewVersionEvent;
                     Task.Factory.StartNew(() => Android_Data_Recovery.Helper.UpgradeHelper.GetInstance().CheckNewVersion());
                 });

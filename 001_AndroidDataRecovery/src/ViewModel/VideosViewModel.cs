@@ -205,7 +205,10 @@ namespace Android_Data_Recovery.ViewModel
             {
                 return new RelayCommand(p =>
                 {
-                    imageQueue.Enqueue((VideosSelectedItem)p);
+                    lock (imageQueue.SyncRoot)
+                    {
+                        imageQueue.Enqueue((VideosSelectedItem)p);
+                    }
                     isNeedFresh = true;
                     refreshCount = 0;
                 });
@@ -223,7 +226,10 @@ namespace Android_Data_Recovery.ViewModel
                 this.VideoInfoList.Add(item);
                 if (imageQueue.Count == 0 && isNeedFresh)
                 {
-                    imageQueue.Enqueue(item);
+                    lock (imageQueue.SyncRoot)
+                    {
+                        imageQueue.Enqueue(item);
+                    }
                     refreshCount++;
                     if (refreshCount == 5)
                     {

@@ -211,7 +211,10 @@ namespace Android_Data_Recovery.ViewModel
             {
                 return new RelayCommand(p =>
                 {
-                    imageQueue.Enqueue((PhotosSelectedItem)p);
+                    lock (imageQueue.SyncRoot)
+                    {
+                        imageQueue.Enqueue((PhotosSelectedItem)p);
+                    }
                     isNeedFresh = true;
                     refreshCount = 0;
 
@@ -243,7 +246,10 @@ namespace Android_Data_Recovery.ViewModel
                     // queuing stops until the next LoadPhotoDataCommand.
                     if (imageQueue.Count == 0 && isNeedFresh == true)
                     {
-                        imageQueue.Enqueue(item);
+                        lock (imageQueue.SyncRoot)
+                        {
+                            imageQueue.Enqueue(item);
+                        }
                         refreshCount++;
                         if (refreshCount == 5)
                         {

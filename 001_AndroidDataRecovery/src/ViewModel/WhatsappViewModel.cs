@@ -266,7 +266,7 @@ namespace Android_Data_Recovery.ViewModel
                 else
                 {
                     SourceWhatsappInfoList.Insert(SourceWhatsappInfoList.Count - 1, item);
-                    WhatsappInfoList.Insert(WhatsappInfoList.Count - 1, item);
+                    WhatsappInfoList.Insert(Math.Max(WhatsappInfoList.Count - 1, 0), item);
                 }
             });
         }

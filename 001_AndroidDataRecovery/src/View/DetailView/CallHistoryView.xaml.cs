@@ -174,7 +174,7 @@ namespace Android_Data_Recovery.View.DetailView
                 ViewModelLocator.GetInstance().ScanTypeSelect.ChItemCheck = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = null;
             }
-            else if (ViewModelLocator.GetInstance().CallHistory.SelectedItemCount() == this.DG_CallHistory.Items.Count)
+            else if (this.DG_CallHistory.Items.Count > 0 && ViewModelLocator.GetInstance().CallHistory.SelectedItemCount() == this.DG_CallHistory.Items.Count)
             {
                 cb.IsChecked = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ChItemCheck = true;

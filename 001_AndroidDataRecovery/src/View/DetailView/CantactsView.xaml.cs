@@ -87,13 +87,13 @@ namespace Android_Data_Recovery.View.DetailView
                 (row as ViewModel.ContactsSelectedItem).IsSelected = true;
             }
             // Tri-state pushed to the contact category and select-all checkboxes: some selected
-            // gives null, all gives true, none gives false.
+            // gives null, all gives true, none (or an empty grid) gives false.
             if (ViewModelLocator.GetInstance().Contacts.SelectedItemCount() > 0 && ViewModelLocator.GetInstance().Contacts.SelectedItemCount() < this.DG_Cantacts.Items.Count)
             {
                 ViewModelLocator.GetInstance().ScanTypeSelect.ContactItemCheck = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = null;
             }
-            else if (ViewModelLocator.GetInstance().Contacts.SelectedItemCount() == this.DG_Cantacts.Items.Count)
+            else if (this.DG_Cantacts.Items.Count > 0 && ViewModelLocator.GetInstance().Contacts.SelectedItemCount() == this.DG_Cantacts.Items.Count)
             {
                 ViewModelLocator.GetInstance().ScanTypeSelect.ContactItemCheck = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = true;

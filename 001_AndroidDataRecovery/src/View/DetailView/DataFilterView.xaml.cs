@@ -87,8 +87,9 @@ namespace Android_Data_Recovery.View.DetailView
 
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // The text is read here and captured, so the queued filter uses the value at this
-            // keystroke. An empty box still passes through and filters with an empty string.
+            // The text is read here and again when the queued filter runs, so the filter applied
+            // last uses the box's current text. An empty box still passes through and filters with
+            // an empty string.
             String searchStr = searchBox.Text;
             if (searchStr != null)
             {
@@ -98,6 +99,7 @@ namespace Android_Data_Recovery.View.DetailView
                 {
                     Peldabex.Util.Helper.DispatcherHelper.CheckBeginInvokeOnUI((Action)(() =>
                     {
+                        searchStr = searchBox.Text;
                         switch (viewType)
                         {
                             case ViewType.CONTACTS:

@@ -43,14 +43,14 @@ namespace Android_Data_Recovery.View.DetailView
 
         /// <summary>
         /// Tri-state result: 3 of 5 selected gives null, 5 of 5 gives true and 0 of 5 gives false.
-        /// An empty grid gives true, since 0 equals 0.
+        /// An empty grid gives false.
         /// </summary>
         private bool? GetSelectionState()
         {
             var document = ViewModelLocator.GetInstance().Document;
             if (document.SelectedItemCount() > 0 && document.SelectedItemCount() < DG_Document.Items.Count)
                 return null;
-            if (document.SelectedItemCount() == DG_Document.Items.Count)
+            if (DG_Document.Items.Count > 0 && document.SelectedItemCount() == DG_Document.Items.Count)
                 return true;
             return false;
         }

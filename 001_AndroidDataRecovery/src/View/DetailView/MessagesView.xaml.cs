@@ -36,9 +36,8 @@ namespace Android_Data_Recovery.View.DetailView
         }
 
         /// <summary>
-        /// Tri-state: 2 of 4 selected gives null, 4 of 4 gives true and none gives false. An empty
-        /// list gives true, since 0 equals 0. The result goes to both the message choice and the
-        /// overall box.
+        /// Tri-state: 2 of 4 selected gives null, 4 of 4 gives true and none gives false, as does an
+        /// empty list. The result goes to both the message choice and the overall box.
         /// </summary>
         private void UpdateScanTypeState()
         {
@@ -46,7 +45,7 @@ namespace Android_Data_Recovery.View.DetailView
             bool? state;
             if (messages.SelectedItemCount() > 0 && messages.SelectedItemCount() < DG_Messages.Items.Count)
                 state = null;
-            else if (messages.SelectedItemCount() == DG_Messages.Items.Count)
+            else if (DG_Messages.Items.Count > 0 && messages.SelectedItemCount() == DG_Messages.Items.Count)
                 state = true;
             else
                 state = false;

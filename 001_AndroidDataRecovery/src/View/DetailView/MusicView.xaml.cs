@@ -194,7 +194,7 @@ namespace Android_Data_Recovery.View.DetailView
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = null;
             }
-            else if (ViewModelLocator.GetInstance().Music.SelectedItemCount() == DG_Music.Items.Count)
+            else if (DG_Music.Items.Count > 0 && ViewModelLocator.GetInstance().Music.SelectedItemCount() == DG_Music.Items.Count)
             {
                 checkBox2.IsChecked = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = true;

@@ -143,7 +143,7 @@ namespace Android_Data_Recovery.View.DetailView
                 ViewModelLocator.GetInstance().ScanTypeSelect.WaItemCheck = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = null;
             }
-            else if (ViewModelLocator.GetInstance().Whatsapp.SelectedItemCount() == DG_Whatsapp.Items.Count)
+            else if (DG_Whatsapp.Items.Count > 0 && ViewModelLocator.GetInstance().Whatsapp.SelectedItemCount() == DG_Whatsapp.Items.Count)
             {
                 ViewModelLocator.GetInstance().ScanTypeSelect.WaItemCheck = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = true;
