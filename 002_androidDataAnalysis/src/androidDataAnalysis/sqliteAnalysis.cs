@@ -213,9 +213,15 @@ namespace androidDataAnalysis
                     // CloseConnection ties the connection to the reader, so the connection is
                     // closed along with the reader.
                     reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
-                    ProcessSqlReader(reader);
-                    reader.Close();
-                    conn.Close();
+                    try
+                    {
+                        ProcessSqlReader(reader);
+                    }
+                    finally
+                    {
+                        reader.Close();
+                        conn.Close();
+                    }
                 }
             }
         }
