@@ -278,12 +278,7 @@ namespace DataRecoverFunction
                 {
                     continue;
                 }
-                var attachment = new PhotoInfoWrapper();
-                attachment.PhotoName = Path.GetFileName(file);
-                attachment.ThumbPath = file;
-                attachment.FilePath = file;
-                attachment.IsDeleted = IsDeletedFile(file);
-                if (!HandOver(ScanType.Whatsapp_Attachment, attachment, callback))
+                if (!HandOver(ScanType.Whatsapp_Attachment, NewFileItem(ScanType.Photo, file), callback))
                 {
                     return;
                 }

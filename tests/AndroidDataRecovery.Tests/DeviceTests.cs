@@ -12,8 +12,6 @@ namespace AndroidDataRecovery.Tests
     {
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "phone-" + Path.GetRandomFileName());
 
-        public static string PulledDatabases => Path.Combine(Path.GetTempPath(), "DataBase");
-
         static TestPhone()
         {
             // DeviceManager holds each report until someone listens (NavigationView, in the
@@ -44,9 +42,9 @@ namespace AndroidDataRecovery.Tests
             Environment.SetEnvironmentVariable("ANDROID_DEVICE_DIR", null);
             System.Data.SQLite.SQLiteConnection.ClearAllPools();
             Directory.Delete(Folder, true);
-            if (Directory.Exists(PulledDatabases))
+            if (Directory.Exists(SimulatedPhone.LocalDatabaseFolder))
             {
-                Directory.Delete(PulledDatabases, true);
+                Directory.Delete(SimulatedPhone.LocalDatabaseFolder, true);
             }
         }
 

@@ -120,7 +120,7 @@ namespace AndroidDataRecovery.Tests
                 Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 0, 1, 1 }, new[] { scan.DeletedContactsCount, scan.DeletedCallHistoryCount, scan.DeletedMessagingCount, scan.DeletedWhatsappCount, scan.DeletedWhatsappAtcCount, scan.DeletedGalleryCount, scan.DeletedVideoCount, scan.DeletedMusicCount, scan.DeletedDocumentCount });
                 Assert.True(scan.EnableRecover);
                 // The pulled databases are no longer open, so the next scan can pull over them.
-                string pulled = Path.Combine(Path.GetTempPath(), "DataBase");
+                string pulled = SimulatedPhone.LocalDatabaseFolder;
                 Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd").Select(fd => new FileInfo(fd).LinkTarget), target => target != null && target.StartsWith(pulled));
 
                 ContactsSelectedItem alice = vm.Contacts.SourceContactsInfoList.Single(item => item.Name == "Alice");

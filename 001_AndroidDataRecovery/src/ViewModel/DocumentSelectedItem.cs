@@ -10,7 +10,6 @@ namespace Android_Data_Recovery.ViewModel
     public class DocumentSelectedItem : ViewModelBase
     {
         private bool isSelected;
-        private string name;
         private DocumentInfoWrapper info;
 
         public event ItemSelectChangedEventHandel itemSelectChangedEvent;
@@ -32,15 +31,6 @@ namespace Android_Data_Recovery.ViewModel
                     itemSelectChangedEvent(this, EventArgs.Empty);
                 }
             }
-        }
-
-        /// <summary>
-        /// DocumentViewModel.ReceiverData copies it from Info.
-        /// </summary>
-        public string Name
-        {
-            get { return name; }
-            set { name = value; }
         }
 
         public DocumentInfoWrapper Info

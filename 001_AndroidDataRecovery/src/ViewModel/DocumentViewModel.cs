@@ -192,7 +192,6 @@ namespace Android_Data_Recovery.ViewModel
             DocumentSelectedItem item = new DocumentSelectedItem();
             item.itemSelectChangedEvent += Item_itemSelectChangedEvent;
             item.Info = info;
-            item.Name = info.Name;
             item.IsSelected = false;
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
