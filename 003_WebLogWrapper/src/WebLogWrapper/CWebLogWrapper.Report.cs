@@ -1,5 +1,3 @@
-using FileReportWrapper;
-
 namespace WebLogWrapper
 {
     public partial class CWebLogWrapper
@@ -59,7 +57,7 @@ namespace WebLogWrapper
                     return false;
                 }
                 this.m_UserGUID = userGuid;
-                this.m_UseID = userID;
+                this.m_UserID = userID;
                 this.m_InitFlag = true;
             }
             return true;

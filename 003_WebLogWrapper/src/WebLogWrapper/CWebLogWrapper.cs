@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using FileReportWrapper;
 using System.Collections;
 using System.Threading;
@@ -27,7 +26,7 @@ namespace WebLogWrapper
 
         public string m_UserGUID;
 
-        public string m_UseID;
+        public string m_UserID;
 
         /// <summary>
         /// Double-checked creation. The outer null test skips the mutex once the instance exists,
@@ -36,17 +35,15 @@ namespace WebLogWrapper
         /// </summary>
         public static CWebLogWrapper GetInstance()
         {
-            bool flag = CWebLogWrapper.m_Singleton == null;
-            if (flag)
+            if (CWebLogWrapper.m_Singleton == null)
             {
                 CWebLogWrapper.m_Mutex.WaitOne();
-                bool flag2 = CWebLogWrapper.m_Singleton == null;
-                if (flag2)
+                if (CWebLogWrapper.m_Singleton == null)
                 {
                     CWebLogWrapper.m_Singleton = new CWebLogWrapper();
                     // The loop starts only after the constructor returns, so the queue, lock and
                     // event it uses already exist.
-                    CWebLogWrapper.m_Singleton.m_MessageLoopTask = System.Threading.Tasks.Task.Factory.StartNew(new Action(CWebLogWrapper.m_Singleton.MessageLoop));
+                    CWebLogWrapper.m_Singleton.m_MessageLoopTask = Task.Factory.StartNew(new Action(CWebLogWrapper.m_Singleton.MessageLoop));
                 }
                 CWebLogWrapper.m_Mutex.ReleaseMutex();
             }
@@ -59,17 +56,15 @@ namespace WebLogWrapper
         /// </summary>
         public unsafe int ReportFile(string name, string path, ref string fileID)
         {
-            bool flag = this.m_ReportWrapper == null;
-            if (flag)
+            if (this.m_ReportWrapper == null)
             {
                 // Created on the first call and reused by later calls.
                 this.m_ReportWrapper = new FileReportWrapper.ReportWrapper();
             }
-            bool flag2 = !File.Exists(path);
-            int num;
-            if (flag2)
+            int result;
+            if (!File.Exists(path))
             {
-                num = -1;
+                result = -1;
             }
             else
             {
@@ -81,22 +76,20 @@ namespace WebLogWrapper
                 fileReportWrapper.LangCode = string.Empty;
                 fileReportWrapper.ReportType = "102";
                 fileReportWrapper.Version = string.Empty;
-                num = this.m_ReportWrapper.Report(fileReportWrapper);
-                bool flag3 = num == 0;
-                if (flag3)
+                result = this.m_ReportWrapper.Report(fileReportWrapper);
+                if (result == 0)
                 {
                     // Copies the native ID into a managed string.
                     fileID = new string(this.m_ReportWrapper.GetID());
                 }
             }
-            return num;
+            return result;
         }
 
         public void GAReport(string op_id, string product_name, string product_version, string category, string action, string result_lable, string dimension)
         {
             // Once Shutdown has set m_Terminate, new events are dropped without notice.
-            bool flag = !this.m_Terminate;
-            if (flag)
+            if (!this.m_Terminate)
             {
                 GAInfo goalReport = new GAInfo();
                 goalReport.Category = category;
@@ -122,7 +115,7 @@ namespace WebLogWrapper
 
         public string GetUserID()
         {
-            return this.m_UseID;
+            return this.m_UserID;
         }
 
         public string GetPCInfo()
@@ -162,7 +155,7 @@ namespace WebLogWrapper
             this.m_MessageQueueEvent = null;
             this.m_Terminate = false;
             this.m_UserGUID = string.Empty;
-            this.m_UseID = string.Empty;
+            this.m_UserID = string.Empty;
             this.m_pWebLog = Module1.CreateExportObj();
             this.m_MessageQueue = new Queue();
             this.m_MessageQueueLock = new Mutex();
@@ -176,13 +169,11 @@ namespace WebLogWrapper
         /// </summary>
         private unsafe void MessageLoop()
         {
-            bool flag = this.m_MessageQueue == null;
-            if (!flag)
+            if (this.m_MessageQueue != null)
             {
                 this.m_MessageQueueEvent.WaitOne();
                 this.m_MessageQueueEvent.Reset();
-                bool flag2 = this.m_Terminate;
-                if (!flag2)
+                if (!this.m_Terminate)
                 {
                     while (true)
                     {
@@ -198,8 +189,7 @@ namespace WebLogWrapper
                             this.m_MessageQueueLock.ReleaseMutex();
                             // Null entries are dropped, and any nonzero result counts as a
                             // failure.
-                            bool flag4 = goalReport != null && this.GAReportInternal(ref goalReport) != 0;
-                            if (flag4)
+                            if (goalReport != null && this.GAReportInternal(ref goalReport) != 0)
                             {
                                 this.m_MessageQueueLock.WaitOne();
                                 this.m_MessageQueue.Enqueue(goalReport);
@@ -209,8 +199,7 @@ namespace WebLogWrapper
                         }
                         this.m_MessageQueueEvent.WaitOne();
                         this.m_MessageQueueEvent.Reset();
-                        bool terminate = this.m_Terminate;
-                        if (terminate)
+                        if (this.m_Terminate)
                         {
                             break;
                         }
@@ -239,8 +228,7 @@ namespace WebLogWrapper
             CWebLogWrapper.m_Mutex.Close();
             IWebLog* pWebLog = this.m_pWebLog;
             // The native logging object is destroyed only if the constructor obtained one.
-            bool flag = (void*)pWebLog != (void*)IntPtr.Zero;
-            if (flag)
+            if (pWebLog != null)
             {
                 Module1.DestroyExportObj(pWebLog);
             }

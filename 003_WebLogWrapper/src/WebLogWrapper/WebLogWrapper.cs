@@ -1,9 +1,3 @@
-using System;
-
-using System.Data.SqlClient;
-using System.Data.OleDb;
-using System.Data.Odbc;
-
 namespace WebLogWrapper
 {
     /// <summary>
