@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 /// <summary>
 /// Static lookups from a country code or a mobile country code to a "+"-prefixed dialling prefix,

@@ -1,6 +1,3 @@
-using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
-using System.Runtime.Versioning;
 using System;
 
 namespace androidDataAnalysis
@@ -57,7 +54,7 @@ namespace androidDataAnalysis
         {
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {

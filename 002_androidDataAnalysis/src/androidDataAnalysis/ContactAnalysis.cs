@@ -41,16 +41,16 @@ namespace androidDataAnalysis
                 return null;
             }
 
-            int addressIndex, pushIndex;
+            int addressIndex, contactIndex;
             List<Dictionary<string, object>> addressInfo;
             List<string> values;
             ContactChunk chunk;
 
             values = new List<string>();
 
-            for (pushIndex = 0; pushIndex < m_datas.Count; ++pushIndex)
+            for (contactIndex = 0; contactIndex < m_datas.Count; ++contactIndex)
             {
-                chunk = (ContactChunk)m_datas[pushIndex];
+                chunk = (ContactChunk)m_datas[contactIndex];
                 addressInfo = chunk.AddressInfo;
 
                 for (addressIndex = 0; addressIndex < addressInfo.Count; ++addressIndex)
@@ -72,7 +72,7 @@ namespace androidDataAnalysis
         protected override void ProcessSqlReader(SQLiteDataReader reader)
         {
             ContactChunk pContactChunck = null;
-            string temp = null;
+            string fieldValue = null;
             int contactType = 0;
             int fieldIndex;
             string fieldName;
@@ -92,8 +92,8 @@ namespace androidDataAnalysis
                 for (fieldIndex = 0; fieldIndex < reader.FieldCount; ++fieldIndex)
                 {
                     fieldName = reader.GetName(fieldIndex);
-                    temp = reader.GetValue(fieldIndex).ToString();
-                    if (null == temp || 0 == temp.Length)
+                    fieldValue = reader.GetValue(fieldIndex).ToString();
+                    if (null == fieldValue || 0 == fieldValue.Length)
                     {
                         continue;
                     }
@@ -103,9 +103,9 @@ namespace androidDataAnalysis
                         continue;
                     }
 
-                    if (idMap.ContainsKey(temp))
+                    if (idMap.ContainsKey(fieldValue))
                     {
-                        idMap.TryGetValue(temp, out pContactChunck);
+                        idMap.TryGetValue(fieldValue, out pContactChunck);
                     }
                     else
                     {
@@ -113,9 +113,9 @@ namespace androidDataAnalysis
                         m_datas.Add(pContactChunck);
 
                         pContactChunck.IsDeleted = false;
-                        pContactChunck.ContactID = Convert.ToInt32(temp);
+                        pContactChunck.ContactID = Convert.ToInt32(fieldValue);
 
-                        idMap.Add(temp, pContactChunck);
+                        idMap.Add(fieldValue, pContactChunck);
                     }
 
                     break;
@@ -127,15 +127,15 @@ namespace androidDataAnalysis
                 for (fieldIndex = 0; fieldIndex < reader.FieldCount; ++fieldIndex)
                 {
                     fieldName = reader.GetName(fieldIndex);
-                    temp = reader.GetValue(fieldIndex).ToString();
-                    if (null == temp || 0 == temp.Length)
+                    fieldValue = reader.GetValue(fieldIndex).ToString();
+                    if (null == fieldValue || 0 == fieldValue.Length)
                     {
                         continue;
                     }
 
                     if ("type_id" == fieldName)
                     {
-                        switch (temp)
+                        switch (fieldValue)
                         {
                             case "1":
                                 contactType = 1;
@@ -162,7 +162,7 @@ namespace androidDataAnalysis
                     if (7 == contactType)
                     {
                         //name
-                        pContactChunck.Name = temp;
+                        pContactChunck.Name = fieldValue;
                     }
                     else
                     {
@@ -175,11 +175,11 @@ namespace androidDataAnalysis
                         }
                         else if (5 == contactType)
                         {
-                            CountryCode.EraseArea(ref temp);
+                            CountryCode.EraseArea(ref fieldValue);
                             addressType = tagContactAddressType.TAG_CONTACT_ADDRESS_TYPE_PHONE_NUMBER;
                         }
 
-                        data.Add("key_contactd_address", temp);
+                        data.Add("key_contactd_address", fieldValue);
                         data.Add("key_contactd_type", addressType);
 
                         pContactChunck.AddressInfo.Add(data);

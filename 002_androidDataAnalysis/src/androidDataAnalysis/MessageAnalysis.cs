@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
-using System.Windows;
 
 namespace androidDataAnalysis
 {
@@ -47,7 +45,7 @@ namespace androidDataAnalysis
                 {
                     if (null != m_contactAnalysis)
                     {
-                        ((IDisposable)m_contactAnalysis).Dispose();
+                        m_contactAnalysis.Dispose();
                         m_contactAnalysis = null;
                     }
                 }

@@ -152,7 +152,7 @@ namespace androidDataAnalysis
         {
             int calcIndex, analyseIndex, index;
             uint sqlCount;
-            string temp;
+            string file;
             string sql;
             SQLiteConnection conn;
             SQLiteCommand cmd;
@@ -161,10 +161,10 @@ namespace androidDataAnalysis
 
             for (index = 0; index < m_files.Length && !m_stopThread; ++index)
             {
-                temp = m_files[index];
+                file = m_files[index];
 
                 //open file
-                if (!System.IO.File.Exists(temp))
+                if (!System.IO.File.Exists(file))
                 {
                     continue;
                 }
@@ -176,7 +176,7 @@ namespace androidDataAnalysis
 
                     // A zero count is treated the same as a failed query, so the next alternative
                     // is tried; a file where all return zero adds nothing to m_total.
-                    sqlCount = (uint)this.SqlCalcCount(temp, sql);
+                    sqlCount = (uint)this.SqlCalcCount(file, sql);
                     if (0 == sqlCount)
                     {
                         continue;
@@ -191,7 +191,7 @@ namespace androidDataAnalysis
                     //Open a connection to the database
                     conn = new SQLiteConnection();
                     connstr = new SQLiteConnectionStringBuilder();
-                    connstr.DataSource = temp;
+                    connstr.DataSource = file;
                     conn.ConnectionString = connstr.ToString();
                     conn.Open();
 
