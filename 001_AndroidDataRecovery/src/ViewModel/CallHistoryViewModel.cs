@@ -103,20 +103,20 @@ namespace Android_Data_Recovery.ViewModel
                     }
                     break;
                 case DataShowMode.SHOW_ONLY_DELETED:
-                    var infoList1 = sourceCallHistoryInfoList.ToList<CallHistorySelectedItem>().FindAll(q => q.Info.IsDeleted);
-                    if (infoList1 != null)
+                    var deletedList = sourceCallHistoryInfoList.ToList<CallHistorySelectedItem>().FindAll(q => q.Info.IsDeleted);
+                    if (deletedList != null)
                     {
-                        infoList1.ForEach(p =>
+                        deletedList.ForEach(p =>
                         {
                             callHistoryInfoList.Add(p);
                         });
                     }
                     break;
                 case DataShowMode.SHOW_ONLY_EXSITED:
-                    var infoList2 = sourceCallHistoryInfoList.ToList<CallHistorySelectedItem>().FindAll(q => !q.Info.IsDeleted);
-                    if (infoList2 != null)
+                    var existedList = sourceCallHistoryInfoList.ToList<CallHistorySelectedItem>().FindAll(q => !q.Info.IsDeleted);
+                    if (existedList != null)
                     {
-                        infoList2.ForEach(p =>
+                        existedList.ForEach(p =>
                         {
                             callHistoryInfoList.Add(p);
                         });
@@ -162,16 +162,16 @@ namespace Android_Data_Recovery.ViewModel
                         item.Info.IsCheck = false;
                     });
                 }
-                var showList = sourceCallHistoryInfoList.ToList<CallHistorySelectedItem>().FindAll(item => item.IsSelected == true);
-                if (showList != null)
+                var selectedList = sourceCallHistoryInfoList.ToList<CallHistorySelectedItem>().FindAll(item => item.IsSelected == true);
+                if (selectedList != null)
                 {
-                    showList.ForEach(item =>
+                    selectedList.ForEach(item =>
                     {
                         item.Info.IsCheck = true;
                     });
                 }
 
-                return showList.Count;
+                return selectedList.Count;
             }
             else
             {

@@ -65,15 +65,15 @@ namespace Android_Data_Recovery.ViewModel
                     });
                     break;
                 case DataShowMode.SHOW_ONLY_DELETED:
-                    List<ContactsSelectedItem> list1 = SourceContactsInfoList.ToList().FindAll(q => q.Info.IsDeleted);
-                    list1.ForEach(p =>
+                    List<ContactsSelectedItem> deletedList = SourceContactsInfoList.ToList().FindAll(q => q.Info.IsDeleted);
+                    deletedList.ForEach(p =>
                     {
                         ContactsInfoList.Add(p);
                     });
                     break;
                 case DataShowMode.SHOW_ONLY_EXSITED:
-                    List<ContactsSelectedItem> list2 = SourceContactsInfoList.ToList().FindAll(q => !q.Info.IsDeleted);
-                    list2.ForEach(p =>
+                    List<ContactsSelectedItem> existedList = SourceContactsInfoList.ToList().FindAll(q => !q.Info.IsDeleted);
+                    existedList.ForEach(p =>
                     {
                         ContactsInfoList.Add(p);
                     });

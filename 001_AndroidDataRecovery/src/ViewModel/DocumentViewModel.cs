@@ -71,15 +71,15 @@ namespace Android_Data_Recovery.ViewModel
                     });
                     break;
                 case DataShowMode.SHOW_ONLY_DELETED:
-                    List<DocumentSelectedItem> list1 = SourceDocumentInfoList.ToList().FindAll(q => q.Info.IsDeleted);
-                    list1.ForEach(p =>
+                    List<DocumentSelectedItem> deletedList = SourceDocumentInfoList.ToList().FindAll(q => q.Info.IsDeleted);
+                    deletedList.ForEach(p =>
                     {
                         DocumentInfoList.Add(p);
                     });
                     break;
                 case DataShowMode.SHOW_ONLY_EXSITED:
-                    List<DocumentSelectedItem> list2 = SourceDocumentInfoList.ToList().FindAll(q => !q.Info.IsDeleted);
-                    list2.ForEach(p =>
+                    List<DocumentSelectedItem> existedList = SourceDocumentInfoList.ToList().FindAll(q => !q.Info.IsDeleted);
+                    existedList.ForEach(p =>
                     {
                         DocumentInfoList.Add(p);
                     });

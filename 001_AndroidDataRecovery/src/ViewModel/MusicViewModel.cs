@@ -101,20 +101,20 @@ namespace Android_Data_Recovery.ViewModel
                     }                  
                     break;
                 case DataShowMode.SHOW_ONLY_DELETED:
-                    List<MusicSelectedItem> list1 = SourceMusicInfoList.ToList().FindAll(q => q.Info.IsDeleted);
-                    if (list1 != null)
+                    List<MusicSelectedItem> deletedList = SourceMusicInfoList.ToList().FindAll(q => q.Info.IsDeleted);
+                    if (deletedList != null)
                     {
-                        list1.ForEach(p =>
+                        deletedList.ForEach(p =>
                         {                   
                             MusicInfoList.Add(p); 
                         });
                     }
                     break;
                 case DataShowMode.SHOW_ONLY_EXSITED:
-                    List<MusicSelectedItem> list2 = SourceMusicInfoList.ToList().FindAll(q => !q.Info.IsDeleted);
-                    if (list2 != null)
+                    List<MusicSelectedItem> existedList = SourceMusicInfoList.ToList().FindAll(q => !q.Info.IsDeleted);
+                    if (existedList != null)
                     {
-                        list2.ForEach(p =>
+                        existedList.ForEach(p =>
                         {
                             MusicInfoList.Add(p);
                         });

@@ -436,28 +436,28 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (SourcePhotoInfoList != null && SourcePhotoInfoList.Count != 0)
             {
-                List<PhotosSelectedItem> exict_null_list = SourcePhotoInfoList.ToList()
+                List<PhotosSelectedItem> cancelList = SourcePhotoInfoList.ToList()
                     .FindAll(item => !item.IsSelected);
 
-                if (exict_null_list != null)
+                if (cancelList != null)
                 {
-                    exict_null_list.ForEach(item =>
+                    cancelList.ForEach(item =>
                     {
                         item.Info.IsCheck = false;
                     });
                 }
 
-                List<PhotosSelectedItem> exict_list = SourcePhotoInfoList.ToList()
+                List<PhotosSelectedItem> selectedList = SourcePhotoInfoList.ToList()
                     .FindAll(item => item.IsSelected == true);
 
-                if (exict_list != null)
+                if (selectedList != null)
                 {
-                    exict_list.ForEach(item =>
+                    selectedList.ForEach(item =>
                     {
                         item.Info.IsCheck = true;
                     });
                 }
-                return exict_list.Count;
+                return selectedList.Count;
             }
 
 
@@ -471,11 +471,11 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (SourcePhotoInfoList != null && SourcePhotoInfoList.Count != 0)
             {
-                List<PhotosSelectedItem> exict_list = SourcePhotoInfoList.ToList()
+                List<PhotosSelectedItem> selectedList = SourcePhotoInfoList.ToList()
                     .FindAll(item => item.IsSelected == true);
-                if (exict_list != null)
+                if (selectedList != null)
                 {
-                    return exict_list.Count;
+                    return selectedList.Count;
                 }
                 else
                 {

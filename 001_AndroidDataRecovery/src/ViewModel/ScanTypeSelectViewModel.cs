@@ -799,9 +799,9 @@ namespace Android_Data_Recovery.ViewModel
             ReportSelectDataType();
 
             // True only when all eight kinds are checked.
-            foreach (var type in ScanTypeStatusMap.Values)
+            foreach (var isChecked in ScanTypeStatusMap.Values)
             {
-                if (!type)
+                if (!isChecked)
                 {
                     return false;
                 }
@@ -1615,13 +1615,13 @@ namespace Android_Data_Recovery.ViewModel
         {
             // GetTempPath already ends with a separator, so this path holds a doubled backslash,
             // which Windows accepts.
-            string s = System.IO.Path.GetTempPath() + "\\DataBase\\contacts2.db";
-            if (File.Exists(s))
+            string contactsDbPath = System.IO.Path.GetTempPath() + "\\DataBase\\contacts2.db";
+            if (File.Exists(contactsDbPath))
             {
                 // Opens and closes the database without reading it, so Open throws if SQLite
                 // cannot open the file. The File.Exists check keeps SQLite from creating an empty
                 // file at this path.
-                using(SQLiteConnection conn = new SQLiteConnection("Data Source = " + s))
+                using(SQLiteConnection conn = new SQLiteConnection("Data Source = " + contactsDbPath))
                 {
                     using(SQLiteCommand cmd = new SQLiteCommand())
                     {

@@ -237,7 +237,7 @@ namespace Android_Data_Recovery.ViewModel
                         if (!isHaveInstall)
                         {
                             isHaveInstall = true;
-                            var process = Process.Start(localFile.FullName);
+                            Process.Start(localFile.FullName);
                             Peldabex.Util.Helper.DispatcherHelper.CheckBeginInvokeOnUI(() => System.Windows.Application.Current.Shutdown());
                         }
                     });

@@ -291,11 +291,11 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (this.SourceVideoInfoList != null && this.SourceVideoInfoList.Count != 0)
             {
-                List<VideosSelectedItem> list1 = this.SourceVideoInfoList.ToList().FindAll(item => item.IsSelected == false);
-                if (list1 != null) list1.ForEach(item => { item.Info.IsCheck = false; });
-                List<VideosSelectedItem> list2 = this.SourceVideoInfoList.ToList().FindAll(item => item.IsSelected == true);
-                if (list2 != null) list2.ForEach(item => { item.Info.IsCheck = true; });
-                return list2.Count;
+                List<VideosSelectedItem> cancelList = this.SourceVideoInfoList.ToList().FindAll(item => item.IsSelected == false);
+                if (cancelList != null) cancelList.ForEach(item => { item.Info.IsCheck = false; });
+                List<VideosSelectedItem> selectedList = this.SourceVideoInfoList.ToList().FindAll(item => item.IsSelected == true);
+                if (selectedList != null) selectedList.ForEach(item => { item.Info.IsCheck = true; });
+                return selectedList.Count;
             }
             else
             {
@@ -307,10 +307,10 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (this.SourceVideoInfoList != null && this.SourceVideoInfoList.Count != 0)
             {
-                List<VideosSelectedItem> list2 = this.SourceVideoInfoList.ToList().FindAll(item => item.IsSelected == true);
-                if (list2 != null)
+                List<VideosSelectedItem> selectedList = this.SourceVideoInfoList.ToList().FindAll(item => item.IsSelected == true);
+                if (selectedList != null)
                 {
-                    return list2.Count;
+                    return selectedList.Count;
                 }
                 else
                 {

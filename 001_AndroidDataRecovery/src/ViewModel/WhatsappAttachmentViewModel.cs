@@ -146,10 +146,10 @@ namespace Android_Data_Recovery.ViewModel
             // empty list returns 0 and changes nothing.
             if (SourceWhatsappAtcInfoList != null && SourceWhatsappAtcInfoList.Count != 0)
             {
-                var reSelectCount = SourceWhatsappAtcInfoList.ToList().FindAll(item => item.IsSelected == false);
-                if (reSelectCount != null)
+                var cancelList = SourceWhatsappAtcInfoList.ToList().FindAll(item => item.IsSelected == false);
+                if (cancelList != null)
                 {
-                    reSelectCount.ForEach(item =>
+                    cancelList.ForEach(item =>
                     {
                         item.Info.IsCheck = false;
                     });
@@ -179,10 +179,10 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (SourceWhatsappAtcInfoList != null && SourceWhatsappAtcInfoList.Count != 0)
             {
-                var reSelectCount = SourceWhatsappAtcInfoList.ToList().FindAll(item => item.IsSelected == true);
-                if (reSelectCount != null)
+                var selectedList = SourceWhatsappAtcInfoList.ToList().FindAll(item => item.IsSelected == true);
+                if (selectedList != null)
                 {
-                    return (long)reSelectCount.Count;
+                    return selectedList.Count;
                 }
                 else
                 {

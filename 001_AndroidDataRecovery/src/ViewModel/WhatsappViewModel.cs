@@ -147,10 +147,10 @@ namespace Android_Data_Recovery.ViewModel
             // selected count. An empty list returns 0 and changes nothing.
             if (SourceWhatsappInfoList != null && SourceWhatsappInfoList.Count != 0)
             {
-                var reSelectCount = SourceWhatsappInfoList.ToList().FindAll(item => item.IsSelected == false);
-                if (reSelectCount != null)
+                var cancelList = SourceWhatsappInfoList.ToList().FindAll(item => item.IsSelected == false);
+                if (cancelList != null)
                 {
-                    reSelectCount.ForEach(item =>
+                    cancelList.ForEach(item =>
                         {
                             item.Info.IsCheck = false;
                         });
@@ -180,10 +180,10 @@ namespace Android_Data_Recovery.ViewModel
         {
             if (SourceWhatsappInfoList != null && SourceWhatsappInfoList.Count != 0)
             {
-                var reSelectCount = SourceWhatsappInfoList.ToList().FindAll(item => item.IsSelected == true);
-                if (reSelectCount != null)
+                var selectedList = SourceWhatsappInfoList.ToList().FindAll(item => item.IsSelected == true);
+                if (selectedList != null)
                 {
-                    return (long)reSelectCount.Count;
+                    return selectedList.Count;
                 }
                 else
                 {
