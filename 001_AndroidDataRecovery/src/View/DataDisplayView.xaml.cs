@@ -67,8 +67,7 @@ namespace Android_Data_Recovery.View
         /// </summary>
         private void ScanTypeSelect_allCheckedChangedEvent(object sender, ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
-            var state = arg.IsChecked;
-            if (state)
+            if (arg.IsChecked)
             {
            
                 // Grid-backed pages change the DataGrid selection first and then the matching view

@@ -28,7 +28,7 @@ namespace Android_Data_Recovery.View
         /// Set after the first disconnect report so UnRecognizeDevice is sent at most once for this
         /// view's lifetime.
         /// </summary>
-        private bool isFirstDeveloperGuideView = false;
+        private bool isUnRecognizeDeviceReported = false;
         private string currentView = string.Empty;
         public NavigationView()
         {
@@ -116,10 +116,10 @@ namespace Android_Data_Recovery.View
                 }
                 // UnRecognizeDevice is reported only on the first disconnect that reaches this
                 // point.
-                if (isFirstDeveloperGuideView == false)
+                if (isUnRecognizeDeviceReported == false)
                 {
                     WebLogService.GetInstance().GAReport(GA.Category.OperationProcess, GA.Action.UnRecognizeDevice, "");
-                    isFirstDeveloperGuideView = true;
+                    isUnRecognizeDeviceReported = true;
                 }
                 currentView = "View/WaitForConnectView.xaml";
                 LinkCommands.NavigateLink.Execute(currentView + "|NavigationViewFrame|Down", NavigationViewFrame);

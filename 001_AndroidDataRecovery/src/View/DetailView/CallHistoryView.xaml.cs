@@ -23,18 +23,17 @@ namespace Android_Data_Recovery.View.DetailView
             DataContext = ViewModelLocator.GetInstance().CallHistory;
             // Removing before adding keeps this instance subscribed at most once to the call
             // category event.
-            ViewModelLocator.GetInstance().ScanTypeSelect.callCheckedChangedEvent -= new ViewModel.ScanTypeSelectViewModel.CallCheckedChangedEventHandle(ScanTypeSelect_callCheckedChangedEvent1);
-            ViewModelLocator.GetInstance().ScanTypeSelect.callCheckedChangedEvent += new ViewModel.ScanTypeSelectViewModel.CallCheckedChangedEventHandle(ScanTypeSelect_callCheckedChangedEvent1);            
+            ViewModelLocator.GetInstance().ScanTypeSelect.callCheckedChangedEvent -= new ViewModel.ScanTypeSelectViewModel.CallCheckedChangedEventHandle(ScanTypeSelect_callCheckedChangedEvent);
+            ViewModelLocator.GetInstance().ScanTypeSelect.callCheckedChangedEvent += new ViewModel.ScanTypeSelectViewModel.CallCheckedChangedEventHandle(ScanTypeSelect_callCheckedChangedEvent);            
 
         }
 
-        private void ScanTypeSelect_callCheckedChangedEvent1(object sender, ViewModel.ScanTypeSelectViewModel.ItemCheckedStateArg arg)
+        private void ScanTypeSelect_callCheckedChangedEvent(object sender, ViewModel.ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
             // The header checkbox sits inside a HeaderTemplate, so it has no field and is found by
             // name in the visual tree. It can be null before the header is built.
             CheckBox cb = VisualTreeHelperEx.GetChildObject<CheckBox>(DG_CallHistory, "CB_SelectedAll");
-           bool ischecked = arg.IsChecked;
-           if (ischecked == true)
+           if (arg.IsChecked)
            {
                // Grid selection drives the row highlight and the view model flags drive the
                // OneWay-bound row checkboxes, so both are set.
@@ -199,8 +198,8 @@ namespace Android_Data_Recovery.View.DetailView
         {
             if (item != null && item is CallHistorySelectedItem)
             {
-                CallHistorySelectedItem contactItem = item as CallHistorySelectedItem;
-                var deleted = contactItem.Info.IsDeleted;
+                CallHistorySelectedItem callItem = item as CallHistorySelectedItem;
+                var deleted = callItem.Info.IsDeleted;
                 var frameworkElement = VisualTreeHelperEx.GetParentObject<UserControl>(container, "callHistoryView");
                 if (!deleted)
                 {

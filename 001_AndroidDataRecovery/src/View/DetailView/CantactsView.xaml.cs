@@ -22,18 +22,17 @@ namespace Android_Data_Recovery.View.DetailView
             DataContext = ViewModelLocator.GetInstance().Contacts;
             // Removing before adding keeps this instance subscribed at most once to the contact
             // category event.
-            ViewModelLocator.GetInstance().ScanTypeSelect.contactCheckedChangedEvent -= new ViewModel.ScanTypeSelectViewModel.ContactCheckedChangedEventHandle(ScanTypeSelect_contactCheckedChangedEvent1);
-            ViewModelLocator.GetInstance().ScanTypeSelect.contactCheckedChangedEvent += new ViewModel.ScanTypeSelectViewModel.ContactCheckedChangedEventHandle(ScanTypeSelect_contactCheckedChangedEvent1);            
+            ViewModelLocator.GetInstance().ScanTypeSelect.contactCheckedChangedEvent -= new ViewModel.ScanTypeSelectViewModel.ContactCheckedChangedEventHandle(ScanTypeSelect_contactCheckedChangedEvent);
+            ViewModelLocator.GetInstance().ScanTypeSelect.contactCheckedChangedEvent += new ViewModel.ScanTypeSelectViewModel.ContactCheckedChangedEventHandle(ScanTypeSelect_contactCheckedChangedEvent);            
         }
 
         /// <summary>
         /// Applies the contact category state to the grid and the view model flags. No header
         /// checkbox is touched here.
         /// </summary>
-        private void ScanTypeSelect_contactCheckedChangedEvent1(object sender, ViewModel.ScanTypeSelectViewModel.ItemCheckedStateArg arg)
+        private void ScanTypeSelect_contactCheckedChangedEvent(object sender, ViewModel.ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
-            bool ischecked = arg.IsChecked;
-            if (ischecked == true)
+            if (arg.IsChecked)
             {
                 this.DG_Cantacts.SelectAll();
                 ViewModelLocator.GetInstance().Contacts.SelectAll();

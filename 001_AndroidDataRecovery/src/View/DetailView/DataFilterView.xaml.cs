@@ -97,7 +97,7 @@ namespace Android_Data_Recovery.View.DetailView
                 // guarantee.
                 Task.Factory.StartNew(() =>
                 {
-                    Peldabex.Util.Helper.DispatcherHelper.CheckBeginInvokeOnUI((Action)(() =>
+                    Peldabex.Util.Helper.DispatcherHelper.CheckBeginInvokeOnUI(() =>
                     {
                         searchStr = searchBox.Text;
                         switch (viewType)
@@ -132,7 +132,7 @@ namespace Android_Data_Recovery.View.DetailView
                             default:
                                 break;
                         }
-                    }));
+                    });
                 });
             }
 

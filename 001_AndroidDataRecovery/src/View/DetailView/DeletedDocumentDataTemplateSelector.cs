@@ -19,8 +19,7 @@ namespace Android_Data_Recovery.View.DetailView
             if (item is DocumentSelectedItem)
             {
                 DocumentSelectedItem itemSource = (DocumentSelectedItem)item;
-                // Info is cast explicitly, so any Info that is not a BaseInfoWrapper throws here.
-                bool isDeleted = ((BaseInfoWrapper)itemSource.Info).IsDeleted;
+                bool isDeleted = itemSource.Info.IsDeleted;
                 // Templates are found on the ancestor named "documentView", so this selector
                 // depends on being inside that control.
                 var parent = VisualTreeHelperEx.GetParentObject<UserControl>(container, "documentView");

@@ -17,8 +17,8 @@ namespace Android_Data_Recovery.View.DetailView
         {
             if (item != null && item is MusicSelectedItem)
             {
-                MusicSelectedItem contact = item as MusicSelectedItem;
-                var IsDelete = (contact.Info as BaseInfoWrapper).IsDeleted;
+                MusicSelectedItem musicItem = item as MusicSelectedItem;
+                var IsDelete = musicItem.Info.IsDeleted;
                 MusicView musicView = VisualTreeHelperEx.GetParentObject<MusicView>(container,"musicView");
                 if (!IsDelete)//not deleted
                     return (DataTemplate)musicView.TryFindResource("CellNormalTemplate");

@@ -30,8 +30,7 @@ namespace Android_Data_Recovery.View.DetailView
             // The header box lives inside the column's HeaderTemplate, so it is found by name in
             // the visual tree. It is null until that header has been generated.
             var checkBox = VisualTreeHelperEx.GetChildObject<CheckBox>(this.DG_Music, "CB_SelectedAll");
-            bool _bool = (bool) arg.IsChecked;
-            if (_bool)
+            if (arg.IsChecked)
             {
                 DG_Music.SelectAll();
                 ViewModelLocator.GetInstance().Music.SelectAll();
@@ -100,8 +99,8 @@ namespace Android_Data_Recovery.View.DetailView
         /// </summary>
         private void CB_SelectedAll_Check(object sender, RoutedEventArgs e)
         {
-            var CheckBox = sender as CheckBox;
-            if (CheckBox!=null)
+            var checkBox = sender as CheckBox;
+            if (checkBox!=null)
             {
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = true;
                 ViewModelLocator.GetInstance().Music.SelectAll();
@@ -111,8 +110,8 @@ namespace Android_Data_Recovery.View.DetailView
 
         private void CB_SelectedAll_UnChecked(object sender, RoutedEventArgs e)
         {
-            var CheckBox = sender as CheckBox;
-            if (CheckBox != null)
+            var checkBox = sender as CheckBox;
+            if (checkBox != null)
             {
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = false;
                 ViewModelLocator.GetInstance().Music.UnSelectAll();
@@ -132,14 +131,14 @@ namespace Android_Data_Recovery.View.DetailView
         private void Item_Check_Click(object sender, RoutedEventArgs e)
         {
             var checkBox = sender as CheckBox;
-            var DataGridRow = VisualTreeHelperEx.GetParentObject<DataGridRow>(checkBox);
-            (DataGridRow.DataContext as Android_Data_Recovery.ViewModel.MusicSelectedItem).IsSelected = !(DataGridRow.DataContext as Android_Data_Recovery.ViewModel.MusicSelectedItem).IsSelected;
+            var row = VisualTreeHelperEx.GetParentObject<DataGridRow>(checkBox);
+            (row.DataContext as Android_Data_Recovery.ViewModel.MusicSelectedItem).IsSelected = !(row.DataContext as Android_Data_Recovery.ViewModel.MusicSelectedItem).IsSelected;
 
             // Keeps the row selection equal to the model flag, because MouseLeftButtonUp rebuilds
             // every flag from SelectedItems.
-            DataGridRow.IsSelected = !DataGridRow.IsSelected;
-            var checkBox2 = VisualTreeHelperEx.GetChildObject<CheckBox>(this.DG_Music, "CB_SelectedAll");
-            if (checkBox2 == null)
+            row.IsSelected = !row.IsSelected;
+            var selectAll = VisualTreeHelperEx.GetChildObject<CheckBox>(this.DG_Music, "CB_SelectedAll");
+            if (selectAll == null)
             {
                 return;
             }
@@ -147,13 +146,13 @@ namespace Android_Data_Recovery.View.DetailView
             {
                 // Setting null raises Indeterminate rather than Checked or Unchecked, so the
                 // select-all handlers do not run.
-                checkBox2.IsChecked = null;
+                selectAll.IsChecked = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = null;
             }
             else if (ViewModelLocator.GetInstance().Music.SelectedItemCount() == DG_Music.Items.Count)
             {
-                checkBox2.IsChecked = true;
+                selectAll.IsChecked = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = true;
             }
@@ -161,7 +160,7 @@ namespace Android_Data_Recovery.View.DetailView
             {
                 // Setting false raises Unchecked when the box was checked, which runs
                 // CB_SelectedAll_UnChecked and clears everything.
-                checkBox2.IsChecked = false;
+                selectAll.IsChecked = false;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = false;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = false;
             }
@@ -183,26 +182,26 @@ namespace Android_Data_Recovery.View.DetailView
             }
 
 
-            var checkBox2 = VisualTreeHelperEx.GetChildObject<CheckBox>(this.DG_Music, "CB_SelectedAll");
-            if (checkBox2 == null)
+            var selectAll = VisualTreeHelperEx.GetChildObject<CheckBox>(this.DG_Music, "CB_SelectedAll");
+            if (selectAll == null)
             {
                 return;
             }
             if (ViewModelLocator.GetInstance().Music.SelectedItemCount() > 0 && ViewModelLocator.GetInstance().Music.SelectedItemCount() < DG_Music.Items.Count)
             {
-                checkBox2.IsChecked = null;
+                selectAll.IsChecked = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = null;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = null;
             }
             else if (DG_Music.Items.Count > 0 && ViewModelLocator.GetInstance().Music.SelectedItemCount() == DG_Music.Items.Count)
             {
-                checkBox2.IsChecked = true;
+                selectAll.IsChecked = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = true;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = true;
             }
             else
             {
-                checkBox2.IsChecked = false;
+                selectAll.IsChecked = false;
                 ViewModelLocator.GetInstance().ScanTypeSelect.AudioItemCheck = false;
                 ViewModelLocator.GetInstance().ScanTypeSelect.ItemCheckAll = false;
             }

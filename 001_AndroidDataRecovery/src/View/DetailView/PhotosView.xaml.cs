@@ -37,8 +37,7 @@ namespace Android_Data_Recovery.View.DetailView
 
         private void ScanTypeSelect_photoCheckedChangedEvent(object sender, ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
-            bool _bool = (bool)arg.IsChecked;
-            if (_bool)
+            if (arg.IsChecked)
             {
                 this.SelectAll();
             }
@@ -67,16 +66,16 @@ namespace Android_Data_Recovery.View.DetailView
             {
                 return;
             }
-            var StackPanel = VisualTreeHelperEx.GetChildObject<VirtualizingWrapPanel>(this.PART_PhotoList);
-            if (StackPanel != null)
+            var container = VisualTreeHelperEx.GetChildObject<VirtualizingWrapPanel>(this.PART_PhotoList);
+            if (container != null)
             {
-                for (int i = StackPanel.Children.Count - 1; i >= 0; --i)
+                for (int i = container.Children.Count - 1; i >= 0; --i)
                 {
-                    var image = VisualTreeHelperEx.GetChildObject<System.Windows.Controls.Image>(StackPanel.Children[i] as System.Windows.Controls.ListBoxItem, "PART_Image");
+                    var image = VisualTreeHelperEx.GetChildObject<System.Windows.Controls.Image>(container.Children[i] as System.Windows.Controls.ListBoxItem, "PART_Image");
 
                     if (image.Source == null)
                     {
-                        ViewModelLocator.GetInstance().Photos.LoadPhotoDataCommand.Execute((StackPanel.Children[i] as Control).DataContext);
+                        ViewModelLocator.GetInstance().Photos.LoadPhotoDataCommand.Execute((container.Children[i] as Control).DataContext);
                     }
                 }
             }
@@ -108,23 +107,23 @@ namespace Android_Data_Recovery.View.DetailView
             //如何不是鼠标在listBox中 直接返回
             if (!(sender is ListBox))
                 return;
-            ListBox Parent = sender as ListBox;
+            ListBox listBox = sender as ListBox;
             //如果点中滚动条 返回
-            ScrollBar Bar = VisualTreeHelperEx.GetChildObject<ScrollBar>(Parent, "PART_VerticalScrollBar");
+            ScrollBar Bar = VisualTreeHelperEx.GetChildObject<ScrollBar>(listBox, "PART_VerticalScrollBar");
             // Dragging the vertical scrollbar must not draw a rectangle.
             if (Bar != null && Bar.IsMouseCaptureWithin)
                 return;
             //取得鼠标的坐标
-            System.Windows.Point position = e.GetPosition(Parent);
+            System.Windows.Point position = e.GetPosition(listBox);
             //如果鼠标开始时的坐标为0,0  那么 就赋值,并将selectArea显示出来
             if (Start_Point.Equals(new System.Windows.Point(0, 0)))
             {
-                Start_Point = e.GetPosition(Parent);
+                Start_Point = e.GetPosition(listBox);
                 Select_Area.Visibility = Visibility.Visible;
                 Select_Area.Width = 0;
                 Select_Area.Height = 0;
                 Select_Area.Margin = new System.Windows.Thickness(Start_Point.X, Start_Point.Y, 0, 0);
-                Parent.CaptureMouse();
+                listBox.CaptureMouse();
             }
             //设置selectArea 显示区域的坐标及大小
             double x1 = position.X < Start_Point.X ? position.X : Start_Point.X;
@@ -143,7 +142,7 @@ namespace Android_Data_Recovery.View.DetailView
             }
             //这里穿的geometry是固定的矩形(点击并拖动的时候画的矩形),进行这个矩形与listbox画的矩形的相交运算.
             RectangleGeometry geometry = new RectangleGeometry(new Rect(x1, y1, Select_Area.Width, Select_Area.Height));
-            GeometryHitTestParameters parameters2 = new GeometryHitTestParameters(geometry);
+            GeometryHitTestParameters hitTestParams = new GeometryHitTestParameters(geometry);
             // Results are ignored; selection happens in the filter, which returns Continue so
             // every item under the rectangle is visited.
             HitTestResultCallback resultCallback = result => HitTestResultBehavior.Continue;
@@ -158,7 +157,7 @@ namespace Android_Data_Recovery.View.DetailView
                 }
                 return HitTestFilterBehavior.Continue;
             };
-            VisualTreeHelper.HitTest(Parent, filterCallback, resultCallback, parameters2);
+            VisualTreeHelper.HitTest(listBox, filterCallback, resultCallback, hitTestParams);
         }
 
         /// <summary>

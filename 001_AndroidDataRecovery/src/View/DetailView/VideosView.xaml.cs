@@ -36,8 +36,7 @@ namespace Android_Data_Recovery.View.DetailView
         /// </summary>
         private void ScanTypeSelect_videoCheckedChangedEvent(object sender, ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
-            var checkState = arg.IsChecked;
-            if (checkState)
+            if (arg.IsChecked)
             {
                 SelectAll();
             }
@@ -83,7 +82,7 @@ namespace Android_Data_Recovery.View.DetailView
             // The automation peer is the route to the ListBox's inner ScrollViewer.
             ListBoxAutomationPeer peer = new ListBoxAutomationPeer(PART_VideosList);
             ScrollViewerAutomationPeer scrollPeer = peer.GetPattern(PatternInterface.Scroll) as ScrollViewerAutomationPeer;
-            ScrollViewer viewer = ((ScrollViewerAutomationPeer)scrollPeer).Owner as ScrollViewer;
+            ScrollViewer viewer = scrollPeer.Owner as ScrollViewer;
             viewer.ScrollToTop();
             // ScrollToTop raises no scroll event if the list is already at the top, so the first
             // visible thumbnails are requested here.
@@ -99,26 +98,26 @@ namespace Android_Data_Recovery.View.DetailView
             if (!(sender is ListBox))
                 return;
 
-            ListBox PART_ScrollContentPresenter = sender as ListBox;
+            ListBox listBox = sender as ListBox;
 
             // Pressing on the scrollbar thumb also raises MouseMove with the left button down;
             // returning here keeps scrolling from drawing a box.
-            ScrollBar scrollbar = VisualTreeHelperEx.GetChildObject<ScrollBar>(PART_ScrollContentPresenter, "PART_VerticalScrollBar");
+            ScrollBar scrollbar = VisualTreeHelperEx.GetChildObject<ScrollBar>(listBox, "PART_VerticalScrollBar");
             if (scrollbar != null && scrollbar.IsMouseCaptureWithin == true)
                 return;
 
-            System.Windows.Point current_Point = e.GetPosition(PART_ScrollContentPresenter);
+            System.Windows.Point current_Point = e.GetPosition(listBox);
             // A start point of (0,0) means no drag is in progress. The first move anchors the box
             // at the current position, not at the press position. Capturing the mouse keeps moves
             // and the release flowing to this list when the pointer leaves it.
             if (Start_Point.Equals(new System.Windows.Point(0, 0)))
             {
-                Start_Point = e.GetPosition(PART_ScrollContentPresenter);
+                Start_Point = e.GetPosition(listBox);
                 Select_Area.Visibility = Visibility.Visible;
                 Select_Area.Width = 0;
                 Select_Area.Height = 0;
                 Select_Area.Margin = new Thickness(Start_Point.X, Start_Point.Y, 0, 0);
-                PART_ScrollContentPresenter.CaptureMouse();
+                listBox.CaptureMouse();
 
             }
 
@@ -156,7 +155,7 @@ namespace Android_Data_Recovery.View.DetailView
                 }
                 return HitTestFilterBehavior.Continue;
             });
-            VisualTreeHelper.HitTest(PART_ScrollContentPresenter, hitTestFilter, hitTestCallback, hitTestParams);
+            VisualTreeHelper.HitTest(listBox, hitTestFilter, hitTestCallback, hitTestParams);
 
         }
 
@@ -168,12 +167,12 @@ namespace Android_Data_Recovery.View.DetailView
             if (!(sender is ListBox))
                 return;
 
-            ListBox PART_ScrollContentPresenter = sender as ListBox;
+            ListBox listBox = sender as ListBox;
             Select_Area.Visibility = System.Windows.Visibility.Hidden;
             bool isHite = false;
             if (true)
             {
-                PointHitTestParameters pointParams = new PointHitTestParameters(e.GetPosition(PART_ScrollContentPresenter));
+                PointHitTestParameters pointParams = new PointHitTestParameters(e.GetPosition(listBox));
 
                 HitTestResultCallback callback = new HitTestResultCallback(x => HitTestResultBehavior.Stop);
 
@@ -201,7 +200,7 @@ namespace Android_Data_Recovery.View.DetailView
 
                 });
 
-                VisualTreeHelper.HitTest(PART_ScrollContentPresenter, filterCallback, callback, pointParams);
+                VisualTreeHelper.HitTest(listBox, filterCallback, callback, pointParams);
                 // A click that hits no item clears the selection only when no drag took place.
                 // After a drag, Start_Point is not (0,0), so the box result is kept.
                 if (isHite == false && Start_Point.Equals(new System.Windows.Point(0, 0)))
@@ -213,7 +212,7 @@ namespace Android_Data_Recovery.View.DetailView
 
                 // Always reset, so the next press starts a new box.
                 Start_Point = new Point(0, 0);
-                PART_ScrollContentPresenter.ReleaseMouseCapture();
+                listBox.ReleaseMouseCapture();
             }
         }
 

@@ -32,8 +32,7 @@ namespace Android_Data_Recovery.View.DetailView
 
         private void ScanTypeSelect_whatatcCheckedChangedEvent(object sender, ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
-            var checkState = arg.IsChecked;
-            if (checkState)
+            if (arg.IsChecked)
             {
                 SelectAll();
             }
@@ -73,7 +72,7 @@ namespace Android_Data_Recovery.View.DetailView
         {
             ListBoxAutomationPeer peer = new ListBoxAutomationPeer(PART_WhatsappAttachmentList);
             ScrollViewerAutomationPeer scrollPeer = peer.GetPattern(PatternInterface.Scroll) as ScrollViewerAutomationPeer;
-            ScrollViewer viewer = ((ScrollViewerAutomationPeer)scrollPeer).Owner as ScrollViewer;
+            ScrollViewer viewer = scrollPeer.Owner as ScrollViewer;
             viewer.ScrollToTop();
             // ScrollToTop raises no scroll event if already at the top, so the visible thumbnails
             // are requested here.
@@ -89,19 +88,19 @@ namespace Android_Data_Recovery.View.DetailView
             if (!(sender is ListBox))
                 return;
 
-            ListBox PART_ScrollContentPresenter = sender as ListBox;
+            ListBox listBox = sender as ListBox;
 
-            System.Windows.Point current_Point = e.GetPosition(PART_ScrollContentPresenter);
+            System.Windows.Point current_Point = e.GetPosition(listBox);
             // A start point of (0,0) means no drag is in progress. The first move anchors the box
             // and captures the mouse so the release still reaches this list.
             if (Start_Point.Equals(new System.Windows.Point(0, 0)))
             {
-                Start_Point = e.GetPosition(PART_ScrollContentPresenter);
+                Start_Point = e.GetPosition(listBox);
                 Select_Area.Visibility = Visibility.Visible;
                 Select_Area.Width = 0;
                 Select_Area.Height = 0;
                 Select_Area.Margin = new Thickness(Start_Point.X, Start_Point.Y, 0, 0);
-                PART_ScrollContentPresenter.CaptureMouse();
+                listBox.CaptureMouse();
 
             }
 
@@ -138,7 +137,7 @@ namespace Android_Data_Recovery.View.DetailView
                 }
                 return HitTestFilterBehavior.Continue;
             });
-            VisualTreeHelper.HitTest(PART_ScrollContentPresenter, hitTestFilter, hitTestCallback, hitTestParams);
+            VisualTreeHelper.HitTest(listBox, hitTestFilter, hitTestCallback, hitTestParams);
 
         }
 
@@ -150,12 +149,12 @@ namespace Android_Data_Recovery.View.DetailView
             if (!(sender is ListBox))
                 return;
 
-            ListBox PART_ScrollContentPresenter = sender as ListBox;
+            ListBox listBox = sender as ListBox;
             Select_Area.Visibility = System.Windows.Visibility.Hidden;
             bool isHite = false;
             if (true)
             {
-                PointHitTestParameters pointParams = new PointHitTestParameters(e.GetPosition(PART_ScrollContentPresenter));
+                PointHitTestParameters pointParams = new PointHitTestParameters(e.GetPosition(listBox));
 
                 HitTestResultCallback callback = new HitTestResultCallback(x =>HitTestResultBehavior.Stop);
 
@@ -186,7 +185,7 @@ namespace Android_Data_Recovery.View.DetailView
 
                 });
 
-                VisualTreeHelper.HitTest(PART_ScrollContentPresenter, filterCallback, callback, pointParams);
+                VisualTreeHelper.HitTest(listBox, filterCallback, callback, pointParams);
                 // Clearing on an empty click happens only when no drag took place.
                 if (isHite == false && Start_Point.Equals(new System.Windows.Point(0, 0)))
                 {
@@ -195,7 +194,7 @@ namespace Android_Data_Recovery.View.DetailView
 
                 // Always reset, so the next press starts a new box.
                 Start_Point = new Point(0, 0);
-                PART_ScrollContentPresenter.ReleaseMouseCapture();
+                listBox.ReleaseMouseCapture();
             }
         }
 

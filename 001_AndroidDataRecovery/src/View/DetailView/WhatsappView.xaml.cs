@@ -27,8 +27,7 @@ namespace Android_Data_Recovery.View.DetailView
         /// </summary>
         void ScanTypeSelect_whatCheckedChangedEvent(object sender, ScanTypeSelectViewModel.ItemCheckedStateArg arg)
         {
-            bool isCheck = arg.IsChecked;
-            if (isCheck)
+            if (arg.IsChecked)
             {
                 DG_Whatsapp.SelectAll();
                 ViewModelLocator.GetInstance().Whatsapp.SelectAll();
@@ -97,7 +96,7 @@ namespace Android_Data_Recovery.View.DetailView
         private void Item_Check_Click(object sender, RoutedEventArgs e)
         {
             CheckBox selectCB = sender as CheckBox;
-            var row = VisualTreeHelperEx.GetParentObject<DataGridRow>(selectCB) as DataGridRow;
+            var row = VisualTreeHelperEx.GetParentObject<DataGridRow>(selectCB);
 
             (row.DataContext as WhatsappSelectedItem).IsSelected = !(row.DataContext as WhatsappSelectedItem).IsSelected;
             row.IsSelected = !row.IsSelected;
@@ -198,9 +197,9 @@ namespace Android_Data_Recovery.View.DetailView
         {
             if (item != null && item is WhatsappSelectedItem)
             {
-                WhatsappSelectedItem info = item as WhatsappSelectedItem;
+                WhatsappSelectedItem whatsappItem = item as WhatsappSelectedItem;
 
-                bool isDeleted = info.Info.IsDeleted;
+                bool isDeleted = whatsappItem.Info.IsDeleted;
                 UserControl parentUserControl = VisualTreeHelperEx.GetParentObject<UserControl>(container, "whatsappView");
                 if (isDeleted)
                 {
