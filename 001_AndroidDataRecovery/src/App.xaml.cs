@@ -53,7 +53,7 @@ namespace Android_Data_Recovery
 
             // Force-kills every adb.exe on the machine and its child processes (/T), not just
             // those this app started.
-            int ret = CommonHelper.CallCmd("TASKKILL /F /IM adb.exe /T", out output, out error);
+            CommonHelper.CallCmd("TASKKILL /F /IM adb.exe /T", out output, out error);
             Console.WriteLine("=====Output:" + output);
             Console.WriteLine("=====Error:" + error);
 
@@ -101,10 +101,9 @@ namespace Android_Data_Recovery
             LanguageHelper.GetInstance().LoadLanguageFile(AppDomain.CurrentDomain.BaseDirectory+"Languages");
             // The config must be read before AppConfig.PCInfo is checked.
             ConfigManager.GetInstance().ReadConfig(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.xml"));
-            int check = ConfigManager.GetInstance().AppConfig.PCInfo;
             // PC info is reported only while PCInfo is 0, and the config file is rewritten after
             // sending.
-            if(check == 0)
+            if(ConfigManager.GetInstance().AppConfig.PCInfo == 0)
             {
                 SendPCInfo();
                 ConfigManager.GetInstance().WritePCConfig(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.xml"));

@@ -11,7 +11,6 @@ namespace Android_Data_Recovery
     using System.Threading.Tasks;
     using System.Threading;
     using Peldabex.UI.Navigation;
-    using ViewModel;
     using Android_Data_Recovery.ViewModel;
     using Android_Data_Recovery.Helper;
     using Peldabex.Util.Helper;

@@ -85,8 +85,8 @@ namespace Android_Data_Recovery.Dialogs
                     // stops at the first attempt that returns 0 or when the network goes down.
                     for (var i = 0; i < 3 && NetworkStatus.IsAvailable; i++)
                     {
-                        var res1 = ReportFiles(reportFileList);
-                        if (res1 == 0)
+                        var retryResult = ReportFiles(reportFileList);
+                        if (retryResult == 0)
                         {
                             res = 0;
                             break;

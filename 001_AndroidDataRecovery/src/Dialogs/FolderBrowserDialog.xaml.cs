@@ -92,8 +92,7 @@ namespace Android_Data_Recovery.Dialogs
                     // The progress dialog is owned by the main window because this window is
                     // closing.
                     RecoverProgressDialog dlg = new RecoverProgressDialog();
-                    Window win = Application.Current.MainWindow; // MainWindow为要传入进去的mainwindow
-                    dlg.Owner = win;                      //Owner属性就是主窗口的引用了
+                    dlg.Owner = Application.Current.MainWindow; //Owner属性就是主窗口的引用了
                     dlg.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                     dlg.ShowDialog();
                 }

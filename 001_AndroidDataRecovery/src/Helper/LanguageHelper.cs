@@ -208,12 +208,8 @@ namespace Android_Data_Recovery.Helper
         /// <returns></returns>
         public string GetString(string resKey)
         {
-            string res;
-
             // Returns the key itself when there is no language, no dictionary or no entry. A
             // non-string entry makes the cast below throw.
-            res = resKey;
-
             if (CurrentLanguage != null && CurrentLanguage.LanguageResource != null)
             {
                 var result = (string)CurrentLanguage.LanguageResource[resKey];
@@ -235,11 +231,7 @@ namespace Android_Data_Recovery.Helper
         /// <returns></returns>
         public string GetUrl(string resKey)
         {
-            string res;
-
             // Same fallback as GetString, using the URL dictionary.
-            res = resKey;
-
             if (CurrentLanguage != null && CurrentLanguage.UrlResource != null)
             {
                 var result = (string)CurrentLanguage.UrlResource[resKey];

@@ -88,8 +88,8 @@ namespace Android_Data_Recovery.Helper
                                     // not just the newest. For example, with 3 installed and a
                                     // feed of 2, 3, 4, 5, the features of 4 and then 5 are merged
                                     // in feed order.
-                                    var outList = versionList.VersionList.FindAll(p => CompareBuild(p.BuildNumber, VersionManager.GetInstance().CurrentVersion.Version) > 0);
-                                    outList.ForEach(item =>
+                                    var newerVersions = versionList.VersionList.FindAll(p => CompareBuild(p.BuildNumber, VersionManager.GetInstance().CurrentVersion.Version) > 0);
+                                    newerVersions.ForEach(item =>
                                     {
                                         newVersion.Features.AddRange(item.Features);
                                     });

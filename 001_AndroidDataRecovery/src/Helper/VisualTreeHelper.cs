@@ -24,7 +24,7 @@ namespace Android_Data_Recovery.Helper
             {
                 child = System.Windows.Media.VisualTreeHelper.GetChild(obj, i);
 
-                if (child is T && (((T)child).GetType() == typename))
+                if (child is T && (child.GetType() == typename))
                 {
                     childList.Add((T)child);
                 }

@@ -70,7 +70,7 @@ namespace Android_Data_Recovery.Managers
         private static void Service_DeviceModeChangedEvent(object sender, DeviceModeChangedEventArg arg)
         {
             GetInstance().currentDevice = new DeviceInfo();
-            GetInstance().currentDevice.State = (DeviceState)arg.DeviceMode;
+            GetInstance().currentDevice.State = arg.DeviceMode;
             GetInstance().currentDevice.Info = arg.DeviceInfo;
             GetInstance().RaiseModeChangeEvent(GetInstance().CurrentDevice);
         }
